@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// The layer a form belongs to.
+/// </summary>
+public enum UIFormType
+{
+    Normal,
+    Fixed,
+    PopUp,
+}
