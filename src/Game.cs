@@ -117,6 +117,8 @@ public class Game : Singleton<Game>
         this.PlayerData.AchieveStar = 0;
         Game.Instance.PlayerData.MusicVolume = 50;
         Game.Instance.PlayerData.SoundVolume = 50;
+        Audio.SetMusicVolume(PlayerData.MusicVolume / 100f);
+        Audio.SetSoundVolume(PlayerData.SoundVolume / 100f);
     }
     /// <summary>
     /// True when at least 8 hours have passed since the last login; for example, 1 day 2 hours or 0

@@ -54,4 +54,25 @@ public partial class ResourcesMgr : MonoBehaviour {
         }
         return goClone; //返回克隆资源
     }
+
+    /// <summary>
+    /// 加载资源,可选缓存
+    /// </summary>
+    public T LoadResource<T>(string path, bool isCatch) where T : UnityEngine.Object
+    {
+        if (ht.Contains(path))
+        {
+            return ht[path] as T;
+        }
+        T TResource = Resources.Load<T>(path);
+        if (TResource == null)
+        {
+            Debug.LogError(GetType() + "/LoadResource()/资源加载失败，请检查。 path=" + path);
+        }
+        else if (isCatch)
+        {
+            ht.Add(path, TResource);
+        }
+        return TResource;
+    }
 }
