@@ -16,6 +16,8 @@ public class UILevel_Buy : BaseUIForm
         RigisterButtonObjectEvent("btn_Closed",
         p =>{
             UIManager.GetInstanes().CloseUIForms("UILevel_Buy");
+            MessageCenter.SendMessage("UI", new KeyValuesUpdate("EndLose", 0));
+            UIManager.GetInstanes().ShowUIForms("UILevel_Lose");
         }
         );
         RigisterButtonObjectEvent("btn_Buy",

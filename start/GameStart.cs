@@ -98,7 +98,7 @@ public static class GameStart
             Card c = card.card;
             bool lit = t.Find("EF") != null && t.Find("EF").gameObject.activeSelf;
             parts.Add(string.Format("card{0} {1} id {2} type {3} {4} point {5} color {6} at ({7},{8}) rot {9}{10}{11}",
-                card.listid, card.cardShowType, c.id, c.type, c.face == 0 ? "face up" : "face down", c.point, c.color,
+                card.listid, card.cardShowType, c.id, c.type, c.face == 1 ? "face up" : "face down", c.point, c.color,
                 F(t.localPosition.x), F(t.localPosition.y), F(t.localEulerAngles.z), lit ? " highlighted" : "", c.sunlock ? " sun-locked" : ""));
         }
         if (parts.Count > 0) sb.AppendLine("  " + path + ": " + string.Join(", ", parts));
