@@ -78,7 +78,9 @@ namespace UnityEngine.EventSystems
     {
         public static bool Clickable(GameObject go)
         {
-            return go.GetComponents<Component>().Any(c => c is IPointerClickHandler || c is UI.Selectable);
+            // A tap reaches an object through a shown graphic of its own or of a child, as a raycast would.
+            return go.GetComponents<Component>().Any(c => c is IPointerClickHandler || c is UI.Selectable)
+                && go.GetComponentsInChildren<UI.Graphic>().Any(g => g.enabled && g.raycastTarget);
         }
         public static void Click(GameObject go)
         {
