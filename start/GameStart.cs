@@ -42,9 +42,8 @@ public static class GameStart
     public static List<KeyValuePair<string, GameObject>> Targets()
     {
         var list = new List<KeyValuePair<string, GameObject>>();
-        foreach (GameObject go in Player.AllObjects())
+        foreach (GameObject go in Pointer.Clickables())
         {
-            if (!go.activeInHierarchy || !Pointer.Clickable(go)) continue;
             ViewCard card = go.transform.parent == null ? null : go.transform.parent.GetComponent<ViewCard>();
             list.Add(new KeyValuePair<string, GameObject>(card != null ? "card" + card.listid : go.name, go));
         }

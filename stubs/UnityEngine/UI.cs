@@ -76,11 +76,22 @@ namespace UnityEngine.EventSystems
     /// <summary>What a tap does: every click handler on the object hears it.</summary>
     public static class Pointer
     {
-        public static bool Clickable(GameObject go)
+        /// <summary>The objects a tap can reach, in draw order (hierarchy order, as a canvas sorts).</summary>
+        public static List<GameObject> Clickables()
         {
-            // A tap reaches an object through a shown graphic of its own or of a child, as a raycast would.
-            return go.GetComponents<Component>().Any(c => c is IPointerClickHandler || c is UI.Selectable)
-                && go.GetComponentsInChildren<UI.Graphic>().Any(g => g.enabled && g.raycastTarget);
+            // A tap reaches an object through a shown graphic of its own or of a child, as a raycast would,
+            // unless a shown graphic that covers the screen is drawn after that graphic.
+            var drawn = Player.AllObjects().Where(g => g.activeInHierarchy).ToList();
+            int top = drawn.FindLastIndex(g => g.GetComponents<UI.Graphic>().Any(x => Shown(x) && CoversScreen(x.transform)));
+            var hit = new HashSet<GameObject>(drawn.Skip(Math.Max(top, 0)).Where(g => g.GetComponents<UI.Graphic>().Any(Shown)));
+            return drawn.Where(go => go.GetComponents<Component>().Any(c => c is IPointerClickHandler || c is UI.Selectable)
+                && go.GetComponentsInChildren<UI.Graphic>().Any(g => hit.Contains(g.gameObject))).ToList();
+        }
+        static bool Shown(UI.Graphic g) { return g.enabled && g.raycastTarget; }
+        static bool CoversScreen(Transform t)
+        {
+            var rt = t as RectTransform;
+            return rt != null && rt.sizeDelta.x >= Screen.width && rt.sizeDelta.y >= Screen.height;
         }
         public static void Click(GameObject go)
         {

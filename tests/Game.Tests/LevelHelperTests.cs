@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -155,36 +156,36 @@ public class LevelHelperTests : World
         Click("btn_Buy");
         Assert.True(Shown<UIShop>());
         Data.Coins = 10000;
-        Tap("UIShop", "btn_Closed");
+        Click("btn_Closed");
         Click("btn_Buy"); Wait(0.5f);
         Assert.Equal(9000, Data.Coins);
         Assert.Equal("4", Ui.HandNum.text);
         Assert.False(Shown<UILevel_Buy>());
         GetStuck();
-        Tap("UILevel_Buy", "btn_Closed"); Wait(1.1f);
+        Click("btn_Closed"); Wait(1.1f);
         Assert.True(Shown<UILevel_Lose>());
         Assert.True(Ui.top.transform.localPosition.y > 500);
         Click("btn_LoseReturn"); Wait(2);
         Assert.Equal(3, UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex);
         Assert.Equal("0", Ui.Score.text);
         GetStuck();
-        Tap("UILevel_Buy", "btn_Closed");
+        Click("btn_Closed");
         Click("btn_LoseClosed"); Wait(1);
         Assert.True(Shown<UIMainCity>());
     }
 
-    /// <summary>Uses wilds and plays on them until the table is empty, noting the prize the third box granted.</summary>
-    static int[] ClearWithWilds(out int[] granted)
+    /// <summary>Uses wilds and plays on them until <paramref name="left"/> cards are on the table or the prize
+    /// popup shows, noting the prize the third box granted; returns the popup's boxes.</summary>
+    static int[] ClearWithWilds(int left, out int[] granted)
     {
         granted = null;
         int uses = 0, coins = Data.Coins, undo = Data.Undo, wild = Data.Item_Wild;
-        while (Cards(Enum_CardShowType.Area).Any(c => c.card.face == 1 && c.transform.localPosition.y > -800))
+        while (!Shown<UILevel_Box_Award>() && Cards(Enum_CardShowType.Area).Count(c => c.transform.localPosition.y > -800) > left)
         {
             Click("btn_Item"); Click("btn_Item_Wild"); uses++; Wait(1.4f);
-            if (granted == null && Shown<UILevel_Box_Award>()) granted = new[] { Data.Coins - coins, Data.Item_Wild - wild + uses, Data.Undo - undo };
-            Click(Lit());
-            if (granted == null && Shown<UILevel_Box_Award>()) granted = new[] { Data.Coins - coins, Data.Item_Wild - wild + uses, Data.Undo - undo };
+            if (!Shown<UILevel_Box_Award>()) Click(Lit());
         }
+        if (Shown<UILevel_Box_Award>()) granted = new[] { Data.Coins - coins, Data.Item_Wild - wild + uses, Data.Undo - undo };
         return Cards(Enum_CardShowType.AwardBox).Select(c => c.listid).ToArray();
     }
 
@@ -194,8 +195,14 @@ public class LevelHelperTests : World
         Play(1);
         Data.Item_Wild = 40;
         int[] granted;
-        Assert.Equal(8, ClearWithWilds(out granted).Length);
+        // The third box is held back until the last card, so the table is empty when it fills.
+        var level = (Level)typeof(LevelControl).GetField("level", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Object.FindObjectOfType<LevelControl>());
+        level.BoxPowerNeed[2] = 99;
+        ClearWithWilds(1, out granted);
+        level.Power = level.BoxPowerNeed.Sum() - 2;
+        Assert.Equal(8, ClearWithWilds(0, out granted).Length);
         Wait(2);
+        Assert.Equal(0, Data.GetLevelScore(1));
         Assert.False(Shown<UILevel_End>());
         int coins = Data.Coins;
         Click("card9003"); Wait(1);
@@ -220,7 +227,7 @@ public class LevelHelperTests : World
         Play(1);
         Data.Item_Wild = 40;
         int[] granted;
-        Assert.Equal(4, ClearWithWilds(out granted).Length);
+        Assert.Equal(4, ClearWithWilds(0, out granted).Length);
     }
 
     [Fact]
@@ -258,7 +265,7 @@ public class LevelHelperTests : World
         Click("btn_Item");
         Assert.Equal(Text(100002), Tip());
         Assert.False(Object.FindObjectOfType<UILevel_Item>().ItemShow[0].gameObject.activeSelf);
-        Tap("UILevel_Item", "btn_Closed");
+        Click("btn_Closed");
         Assert.True(Shown<UILevel_Item>());
         Click("btn_Item_6");
         Assert.Equal(Text(100003), Tip());
