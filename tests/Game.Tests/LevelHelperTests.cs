@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -196,10 +195,9 @@ public class LevelHelperTests : World
         Data.Item_Wild = 40;
         int[] granted;
         // The third box is held back until the last card, so the table is empty when it fills.
-        var level = (Level)typeof(LevelControl).GetField("level", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Object.FindObjectOfType<LevelControl>());
-        level.BoxPowerNeed[2] = 99;
+        L.BoxPowerNeed[2] = 99;
         ClearWithWilds(1, out granted);
-        level.Power = level.BoxPowerNeed.Sum() - 2;
+        L.Power = L.BoxPowerNeed.Sum() - 2;
         Assert.Equal(8, ClearWithWilds(0, out granted).Length);
         Wait(2);
         Assert.Equal(0, Data.GetLevelScore(1));

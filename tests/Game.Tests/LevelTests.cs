@@ -11,7 +11,6 @@ public class LevelTests : World
     readonly StringWriter log = new StringWriter();
 
     static LevelControl Lc { get { return (LevelControl)UnityEngine.Object.FindObjectOfType(typeof(LevelControl)); } }
-    static Level L { get { return (Level)typeof(LevelControl).GetField("level", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Lc); } }
     static ViewCard[] Views() { return UnityEngine.Object.FindObjectsOfType(typeof(ViewCard)).Cast<ViewCard>().ToArray(); }
     static ViewCard V(int id) { return Views().First(v => v.listid == id); }
     static Transform T(string name) { return UnityHelps.FindTheChild(GameObject.FindGameObjectWithTag(Const.SYS_TAG_CANVAS), name); }

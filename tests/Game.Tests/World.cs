@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -22,6 +23,8 @@ public abstract class World : IDisposable
 
     protected static Game Game { get { return Singleton<Game>.Instance; } }
     protected static PlayerData Data { get { return Singleton<Game>.Instance.PlayerData; } }
+    /// <summary>The level being played, which LevelControl keeps private.</summary>
+    protected static Level L { get { return (Level)typeof(LevelControl).GetField("level", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(UnityEngine.Object.FindObjectOfType<LevelControl>()); } }
 
     protected void Boot() { GameStart.Boot(); }
     protected static void Click(string name) { Assert.True(GameStart.Click(name), "no target " + name + "\n" + GameStart.Screen()); }
