@@ -21,7 +21,7 @@ public class GlobalTool : MonoBehaviour
     public static GlobalTool Instance {
         get {
             if (_Instance == null) {
-                _Instance = new GlobalTool();
+                _Instance = new GameObject("GlobalTool").AddComponent<GlobalTool>();
             }
             return _Instance;
         }
@@ -53,7 +53,7 @@ public class GlobalTool : MonoBehaviour
     }
     //单个物体的顶点，三角形计数方法
     void GetObjectStats(GameObject obj) {
-        Component[] filters = obj.GetComponentsInChildren(typeof(MeshFilter));
+        Component[] filters = obj.GetComponents(typeof(MeshFilter));
         foreach (MeshFilter f in filters) {
             // triangles holds three indices per triangle, so a length of 3600 means 1200
             // triangles.

@@ -1097,8 +1097,6 @@ public class LevelControl : MonoBehaviour
         AddScore();
         if (level.Dic_AreaCards[p].type == 7)
         {
-            AddUodoList(level.Dic_AreaCards[p], p);
-            LostTopNum.Push(p);
             EnergyCardNum--;
             if (EnergyCardNum == 0 && !keeperUnLock)
             {
@@ -1118,8 +1116,9 @@ public class LevelControl : MonoBehaviour
 
 
         // A boss card is hit instead of taken. The current discard card flies to it and is used
-        // up, unless that discard is a wild. If the discard pile is then empty, a stock card is
-        // drawn with no undo record and no combo reset. Otherwise undo history is cleared.
+        // up, unless that discard is a wild. If the discard pile is then empty, a stock card (if
+        // any is left) is drawn with no undo record and no combo reset. Otherwise undo history is
+        // cleared.
         if ((level.Dic_AreaCards[p].type == 8 || level.Dic_AreaCards[p].type == 9)
             && level.List_LostCards[level.List_LostCards.Count - 1].type != 3)
         {
@@ -1132,7 +1131,7 @@ public class LevelControl : MonoBehaviour
             level.List_LostCards.RemoveAt(level.List_LostCards.Count - 1);
             LostTopNum.Pop();
 
-            if (LostTopNum.Count == 0)
+            if (LostTopNum.Count == 0 && level.List_HandCards.Count > 0)
             {
                 HandToLastCards(true, false);
             }
@@ -1407,7 +1406,7 @@ public class LevelControl : MonoBehaviour
         level.List_SeletCards.Clear();
         foreach (int Alistid in level.List_TopCards)
         {
-            if (LostVsAreaCard(level.List_LostCards[level.List_LostCards.Count - 1],
+            if (level.List_LostCards.Count > 0 && LostVsAreaCard(level.List_LostCards[level.List_LostCards.Count - 1],
                 level.Dic_AreaCards[Alistid], Alistid))
             {
                 level.List_SeletCards.Add(Alistid);

@@ -403,7 +403,7 @@ public class PlayerData  {
 	{
 		
 		string[] LevelScores=PlayerPrefs.GetString ("LevelScore").Split (new char [] { ',' });
-		if(LevelScores.Length<level)
+		if(LevelScores.Length<level || LevelScores[0]==string.Empty)
 		{
 			this.SetLevelScore(level,0);
 			LevelScores=PlayerPrefs.GetString ("LevelScore").Split (new char [] { ',' });
@@ -447,7 +447,7 @@ public class PlayerData  {
 	{
 		
 		string[] LevelSarts=PlayerPrefs.GetString ("LevelSart").Split (new char [] { ',' });
-		if(LevelSarts.Length<level)
+		if(LevelSarts.Length<level || LevelSarts[0]==string.Empty)
 		{
 			this.SetLevelStar(level,0);
 			LevelSarts=PlayerPrefs.GetString ("LevelSart").Split (new char [] { ',' });
@@ -460,6 +460,10 @@ public class PlayerData  {
 	public int GetLevelSartAll ()
 	{
 		string[] s=PlayerPrefs.GetString ("LevelSart").Split (new char [] { ',' });
+		if(s[0]==string.Empty)
+		{
+			return 0;
+		}
 		{
 			int num=0;
 			for(int i=0;i<s.Length;i++)

@@ -38,8 +38,7 @@ public class StaticData : Singleton<StaticData>
         string [] Datas = Tools.GetData(data);
 
 
-        // Rows 0 and 1 of each table are skipped as header rows; data starts at row 2. An empty
-        // last line from a trailing newline would fail int.Parse and throw.
+        // Rows 0 and 1 of each table are skipped as header rows; data starts at row 2.
         for (int i = 2; i < Datas.Length; i++)
         {
             // Columns are split on '^' and read strictly in file order, so the field assignments

@@ -90,8 +90,8 @@ public static class Tools
         }
         string data = textAsset.ToString();
         // Only '\n' is split, so files with CRLF line endings leave a '\r' on the last column of
-        // each row.
-        string[] datas = data.Split('\n');
+        // each row. A trailing newline is dropped first, so it leaves no empty last row.
+        string[] datas = data.TrimEnd('\n').Split('\n');
         return datas;
     }
 
@@ -265,9 +265,11 @@ public static class Tools
                 weight = weight - temp.List_Award_Item[i].rand;
             }
         }
-        // Used when the weights add up to 10000 or less and the roll is not covered. It returns
-        // the stored entry itself, not a copy, and an empty list throws here.
-        return temp.List_Award_Item[temp.List_Award_Item.Count-1];
+        // Used when the weights add up to 10000 or less and the roll is not covered: the last
+        // entry, expanded or copied as above. An empty list throws here.
+        Award_item last = temp.List_Award_Item[temp.List_Award_Item.Count-1];
+        if (last.item_id == 9999) return WightItem(last.num);
+        return new Award_item { item_id = last.item_id, num = last.num };
     }
     /// <summary>
     /// 初始化多语言文字

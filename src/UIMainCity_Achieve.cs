@@ -91,10 +91,10 @@ public class UIMainCity_Achieve : BaseUIForm
 
         int maxgold = Singleton<Game>.Instance.StaticData.Data_Achieve[1001].level;
         int maxstar = Singleton<Game>.Instance.StaticData.Data_Achieve[1].level;
-        // Past the last milestone the labels and button keep their previous state.
+        // Past the last milestone the labels keep the last row and the button is turned off.
         if (gold > maxgold)
         {
-
+            Goldbtn.interactable = false;
         }
         else
         {
@@ -116,7 +116,7 @@ public class UIMainCity_Achieve : BaseUIForm
 
         if (star > maxstar)
         {
-
+            Starbtn.interactable = false;
         }
         else
         {

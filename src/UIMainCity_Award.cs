@@ -29,7 +29,8 @@ public class UIMainCity_Award:BaseUIForm {
 
     void OnEnable()
     {
-        // Unparents the old item views when reopened; it does not destroy them.
+        // Destroys the old item views when reopened, and unparents them at once.
+        foreach (Transform child in itemPlane) Destroy(child.gameObject);
         itemPlane.DetachChildren();
     }
     void LevelAward(KeyValuesUpdate p)

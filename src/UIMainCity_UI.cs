@@ -105,8 +105,7 @@ public class UIMainCity_UI : BaseUIForm
         DateTime temp2 = System.DateTime.Now;
         temp1 = temp1.AddHours(5);
 
-        // Checks only the Seconds part of the remaining time, not the whole span.
-        if (temp1.Subtract(temp2).Seconds < 0)
+        if (temp1.Subtract(temp2).TotalSeconds < 0)
         {
             return;
         }

@@ -56,12 +56,12 @@ public class UnityHelps : MonoBehaviour {
         trans = FindTheChild(goParent, childName);
         if (null != trans) {
             // Every existing T on the child is removed so that the returned component is a fresh
-            // one. Destroy is deferred, so the old ones are still present until the end of the
-            // frame.
+            // one. They are destroyed at once, so a T that allows only one instance can be added
+            // again.
             T[] ts = trans.GetComponents<T>();
             for (int i = 0; i < ts.Length; i++) {
                 if (null != ts[i]) {
-                    GameObject.Destroy(ts[i]);
+                    GameObject.DestroyImmediate(ts[i]);
                 }
             }
 

@@ -504,6 +504,8 @@ public class ViewCard : MonoBehaviour
                 transform.Find("EF3/sunsmall").gameObject.SetActive(false);
             }
             transform.Find("EF3/sunbig").gameObject.SetActive(false);
+            transform.Find("BG/item").gameObject.SetActive(false);
+            transform.Find("BG/num").gameObject.SetActive(false);
         }
         else if (card.sunlock)
         {

@@ -40,6 +40,7 @@ namespace UnityEngine
         {
             if (obj != null) Player.destroyQueue.Add(new KeyValuePair<Object, float>(obj, Time.time + t));
         }
+        public static void DestroyImmediate(Object obj) { Player.DestroyNow(obj); }
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;
@@ -124,6 +125,7 @@ namespace UnityEngine
             return default(T);
         }
         public T[] GetComponents<T>() { return components.Where(c => !c.destroyed).OfType<T>().ToArray(); }
+        public Component[] GetComponents(Type type) { return components.Where(c => type.IsInstanceOfType(c) && !c.destroyed).ToArray(); }
         public Component[] GetComponentsInChildren(Type type)
         {
             var list = new List<Component>();

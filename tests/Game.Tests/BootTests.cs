@@ -69,6 +69,16 @@ public class BootTests : World
     }
 
     [Fact]
+    public void LevelScoresAndStarsReadZeroBeforeAnyIsSaved()
+    {
+        Boot();
+        PlayerPrefs.DeleteAll();
+        Assert.Equal(0, Data.GetLevelSartAll());
+        Assert.Equal(0, Data.GetLevelScore(1));
+        Assert.Equal(0, Data.GetLevelStar(1));
+    }
+
+    [Fact]
     public void OverlayShowsFrameRateAndMeshCounts()
     {
         Boot();

@@ -200,6 +200,7 @@ public class LevelHelperTests : World
         L.Power = L.BoxPowerNeed.Sum() - 2;
         Assert.Equal(8, ClearWithWilds(0, out granted).Length);
         Wait(2);
+        Assert.All(Cards(Enum_CardShowType.AwardBox), b => Assert.False(b.transform.Find("BG/item").gameObject.activeSelf));
         Assert.Equal(0, Data.GetLevelScore(1));
         Assert.False(Shown<UILevel_End>());
         int coins = Data.Coins;

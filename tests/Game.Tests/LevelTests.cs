@@ -138,6 +138,14 @@ public class LevelTests : World
         Assert.Contains("sound: Card_open", Sounds.ToString());
 
         Enter(12);
+        Func<int, bool> energy = i => i >= 0 && L.Dic_AreaCards[i].type == 7;
+        while (!L.List_SeletCards.Any(energy)) Assert.True(Step());
+        int e = L.List_SeletCards.First(energy), undos = L.list_Undo.Count;
+        Play(e);
+        Assert.Equal(undos + 1, L.list_Undo.Count);
+        Click("btn_Undo"); Wait(1);
+        Assert.Contains(e, L.Dic_AreaCards.Keys);
+        Assert.Equal(undos, L.list_Undo.Count);
         var keepers = L.Dic_AreaCards.Values.Where(c => c.type == 6).ToList();
         Assert.NotEmpty(keepers);
         Assert.All(keepers, k => Assert.True(k.face == 0 && k.lockCard == 1));
