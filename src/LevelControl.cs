@@ -72,7 +72,7 @@ public class LevelControl : MonoBehaviour
     /// centres are farther apart than this cannot overlap, so RectVsRect skips the edge tests for
     /// them.
     /// </summary>
-    private float Maxdistance = 2 * (float)Math.Pow(Math.Pow(120, 2) + Math.Pow(180, 2), 0.5);
+    private float Maxdistance = 2 * (float)Math.Pow(Math.Pow(Const.int_CardWight, 2) + Math.Pow(Const.int_CardHight, 2), 0.5);
 
     private List<Award_item> _List_award_item = new List<Award_item>();
     private List<int> test_TopCards = new List<int>();
@@ -379,7 +379,7 @@ public class LevelControl : MonoBehaviour
                 if (UndoLock) return;
                 // The power must be full (7, the cap set in HandToLastCards) before it can be
                 // used.
-                if (level.LightPower < 7) return;
+                if (level.LightPower < Const.int_LightPowerMax) return;
 
                 // Click-type cards are cleared first, so the power's targets come from the top
                 // cards that remain afterwards.
@@ -430,10 +430,10 @@ public class LevelControl : MonoBehaviour
     void newPlayerLevel()
     {
         if (Singleton<Game>.Instance.SeletLevel == Singleton<Game>.Instance.PlayerData.MaxLevel
-            && Singleton<Game>.Instance.StaticData.Data_level.ContainsKey(9000 + Singleton<Game>.Instance.SeletLevel)
-            && !Singleton<Game>.Instance.PlayerData.GetNewPlayTip(Singleton<Game>.Instance.SeletLevel + 9000))
+            && Singleton<Game>.Instance.StaticData.Data_level.ContainsKey(Const.TipLevelNum + Singleton<Game>.Instance.SeletLevel)
+            && !Singleton<Game>.Instance.PlayerData.GetNewPlayTip(Singleton<Game>.Instance.SeletLevel + Const.TipLevelNum))
         {
-            SeletLevel = 9000 + Singleton<Game>.Instance.SeletLevel;
+            SeletLevel = Const.TipLevelNum + Singleton<Game>.Instance.SeletLevel;
         }
         else
         {
@@ -616,8 +616,8 @@ public class LevelControl : MonoBehaviour
                     item.point = card.Point;
                     item.color = card.Color;
                     item.face = 1;
-                    item.Pos.x = 70;
-                    item.Pos.y = -350;
+                    item.Pos.x = Const.int_LastHandpos_x;
+                    item.Pos.y = Const.int_LastHandpos_y;
 
                     // Removing inside foreach is only allowed because the loop breaks straight
                     // away.
@@ -639,8 +639,8 @@ public class LevelControl : MonoBehaviour
                     item.point = card.Point;
                     item.color = card.Color;
                     item.face = 0;
-                    item.Pos.x = -70;
-                    item.Pos.y = -350;
+                    item.Pos.x = Const.int_Handpos_x;
+                    item.Pos.y = Const.int_Handpos_y;
 
                     Lis_CardPoint.Remove(card);
                     level.List_HandCards.Add(item);
@@ -660,8 +660,8 @@ public class LevelControl : MonoBehaviour
                     item.point = card.Point;
                     item.color = card.Color;
                     item.face = 0;
-                    item.Pos.x = -70;
-                    item.Pos.y = -350;
+                    item.Pos.x = Const.int_Handpos_x;
+                    item.Pos.y = Const.int_Handpos_y;
 
                     Lis_CardPoint.Remove(card);
                     level.List_HandCards.Add(item);
@@ -707,7 +707,7 @@ public class LevelControl : MonoBehaviour
 
     /// <summary>
     /// Builds the 52 (point 1-13 × color 1-4) cards and shuffles them with Fisher–Yates. Range(i,
-    /// 52) has an exclusive upper bound, so j stays within i..51.
+    /// maxAreaCard) has an exclusive upper bound, so j stays within i..51.
     /// </summary>
     void iniCardPoint()
     {
@@ -722,9 +722,9 @@ public class LevelControl : MonoBehaviour
             }
         }
 
-        for (int i = 0; i < 51; i++)
+        for (int i = 0; i < maxAreaCard - 1; i++)
         {
-            int j = UnityEngine.Random.Range(i, 52);
+            int j = UnityEngine.Random.Range(i, maxAreaCard);
             int tempP = Lis_CardPoint[j].Point;
             int tempC = Lis_CardPoint[j].Color;
 
@@ -885,16 +885,16 @@ public class LevelControl : MonoBehaviour
             itemHand.face = 0;
             if (index == 0)
             {
-                itemHand.Pos.x = -70;
+                itemHand.Pos.x = Const.int_Handpos_x;
             }
             else
             {
 
                 // The divisor is 0 when the stock has exactly 2 cards (AreaNum 48). It only
                 // matters for index 1.
-                itemHand.Pos.x = -70 - 40 * index / (maxAreaCard - AreaNum - 2);
+                itemHand.Pos.x = Const.int_Handpos_x - Const.int_HandWight * index / (maxAreaCard - AreaNum - 2);
             }
-            itemHand.Pos.y = -350;
+            itemHand.Pos.y = Const.int_Handpos_y;
 
             Lis_CardPoint.Remove(Lis_CardPoint[0]);
             level.List_HandCards.Add(itemHand);
@@ -921,8 +921,8 @@ public class LevelControl : MonoBehaviour
         item.point = Lis_CardPoint[0].Point;
         item.color = Lis_CardPoint[0].Color;
         item.face = 1;
-        item.Pos.x = 70;
-        item.Pos.y = -350;
+        item.Pos.x = Const.int_LastHandpos_x;
+        item.Pos.y = Const.int_LastHandpos_y;
         Lis_CardPoint.Remove(Lis_CardPoint[0]);
 
         level.List_LostCards.Add(item);
@@ -1383,7 +1383,7 @@ public class LevelControl : MonoBehaviour
                 {
                     if (level.Dic_AreaCards[item1].type != 10)
                     {
-                        if ((level.Dic_AreaCards[item].Pos - level.Dic_AreaCards[item1].Pos).magnitude <= 250f)
+                        if ((level.Dic_AreaCards[item].Pos - level.Dic_AreaCards[item1].Pos).magnitude <= Const.int_SunLockArea)
                         {
                             if (!level.List_TopSunLock.Contains(item1))
                             {
@@ -1459,9 +1459,9 @@ public class LevelControl : MonoBehaviour
             level.LightPower++;
         }      
 
-        if (level.LightPower >= 7)
+        if (level.LightPower >= Const.int_LightPowerMax)
         {
-            level.LightPower = 7;
+            level.LightPower = Const.int_LightPowerMax;
 
             if (!Singleton<Game>.Instance.PlayerData.GetNewPlayTip(7))
             {
@@ -1532,14 +1532,14 @@ public class LevelControl : MonoBehaviour
         {
             if (level.List_HandCards.Count == 0)
             {
-                item.Pos.x = -70;
+                item.Pos.x = Const.int_Handpos_x;
             }
             else
             {
 
-                item.Pos.x = -70 - 40 * temp / (level.List_HandCards.Count - 1);
+                item.Pos.x = Const.int_Handpos_x - Const.int_HandWight * temp / (level.List_HandCards.Count - 1);
             }
-            item.Pos.y = -350;
+            item.Pos.y = Const.int_Handpos_y;
             temp++;
         }
     }
@@ -1714,8 +1714,8 @@ public class LevelControl : MonoBehaviour
         // Negative ids start the effect from the discard position.
         if (p < 0)
         {
-            from.x = 70;
-            from.y = -350;
+            from.x = Const.int_LastHandpos_x;
+            from.y = Const.int_LastHandpos_y;
             from.z = 0;
         }
         else
@@ -1821,7 +1821,7 @@ public class LevelControl : MonoBehaviour
         Vector3 to = new Vector3(0, 400, 0);
         string aePath = "Art/AE/LpAE";
 
-        from.x = -380 + 30;
+        from.x = Const.int_LightPower_x;
         from.y = -350;
         from.z = 0;
         to = level.Dic_AreaCards[p].Pos;
@@ -1914,15 +1914,15 @@ public class LevelControl : MonoBehaviour
                 Award_item _award_item = new Award_item();
                 if (i < 4)
                 {
-                    _award_item = Tools.GetAward_item(90000)[0];
+                    _award_item = Tools.GetAward_item(Const.int_BoxAward_S)[0];
                 }
                 if (i >= 4 && i < 7)
                 {
-                    _award_item = Tools.GetAward_item(90001)[0];
+                    _award_item = Tools.GetAward_item(Const.int_BoxAward_M)[0];
                 }
                 if (i == 7)
                 {
-                    _award_item = Tools.GetAward_item(90002)[0];
+                    _award_item = Tools.GetAward_item(Const.int_BoxAward_L)[0];
                 }
 
                 _List_award_item.Add(_award_item);
@@ -1977,11 +1977,11 @@ public class LevelControl : MonoBehaviour
                 Award_item _award_item = new Award_item();
                 if (i < 3)
                 {
-                    _award_item = Tools.GetAward_item(90000)[0];
+                    _award_item = Tools.GetAward_item(Const.int_BoxAward_S)[0];
                 }
                 if (i == 3)
                 {
-                    _award_item = Tools.GetAward_item(90001)[0];
+                    _award_item = Tools.GetAward_item(Const.int_BoxAward_M)[0];
                 }
 
 
@@ -2099,7 +2099,7 @@ public class LevelControl : MonoBehaviour
     void GameWin()
     {
         
-        level.Score += 200 * level.List_HandCards.Count;
+        level.Score += Const.int_HandScore * level.List_HandCards.Count;
         MessageCenter.SendMessage("UI", new KeyValuesUpdate("EndWin", 0));
         if(Singleton<Game>.Instance.SeletLevel == Singleton<Game>.Instance.PlayerData.MaxLevel
             && Singleton<Game>.Instance.PlayerData.MaxLevel < Singleton<Game>.Instance.LastLevel)
@@ -2219,8 +2219,8 @@ public class LevelControl : MonoBehaviour
         }
         cardItem.point = index + 2;
         cardItem.face = 1;
-        cardItem.Pos.x = 70;
-        cardItem.Pos.y = -350;
+        cardItem.Pos.x = Const.int_LastHandpos_x;
+        cardItem.Pos.y = Const.int_LastHandpos_y;
 
         level.List_LostCards.Add(cardItem);
         cardItem.CreateCardArea(cardItem, CreatcardNum, Enum_CardShowType.Lost);
@@ -2246,7 +2246,7 @@ public class LevelControl : MonoBehaviour
         float dt = (cardA.Pos - cardB.Pos).magnitude;
 
 
-        if (dt < 120)
+        if (dt < Const.int_CardWight)
         {
             return true;
         }

@@ -102,8 +102,8 @@ public class UILevel : BaseUIForm
             {
                 // The value is cast to int before dividing by 7, so a value of 3 shows 3/7, about
                 // 0.43. The effect turns on from 7 upward.
-                LightPower_Slider.value = (int)p.Values / 7f;
-                if ((int)p.Values >= 7)
+                LightPower_Slider.value = (int)p.Values / (float)Const.int_LightPowerMax;
+                if ((int)p.Values >= Const.int_LightPowerMax)
                 {
                     LightPower_Ae.gameObject.SetActive(true);
                 }
@@ -150,7 +150,7 @@ public class UILevel : BaseUIForm
                 iTween.ScaleFrom(Score.gameObject, new Vector3(1.5f, 1.5f, 1), 1);
                 // Adds 200 to the locally kept score, not to a value sent by the sender. A later
                 // "Score" message replaces this total.
-                _score += 200;
+                _score += Const.int_HandScore;
                 Score.text = _score.ToString();
                 float temp = Mathf.Min(_score / 8000f, 1);
                 Score_Slider.value = temp;

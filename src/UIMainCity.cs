@@ -267,9 +267,9 @@ public class UIMainCity:BaseUIForm
 
             int sLevel=id;
             // Ids above 9000 share a map button with id - 9000, e.g. 9005 shows on Level_5.
-            if(id>9000)
+            if(id>Const.TipLevelNum)
             {
-                sLevel = id - 9000;
+                sLevel = id - Const.TipLevelNum;
             }
             string levelname = "Level_" + sLevel;
             Transform level = UnityHelps.FindTheChild(gameObject, levelname);

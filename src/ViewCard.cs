@@ -82,9 +82,9 @@ public class ViewCard : MonoBehaviour
                 // Curved path to the discard spot at (70, -350). Positions are scaled by UIRectPos
                 // because iTween path points are world coordinates. Example: from x=100, y=0 the
                 // first point is (120, 220) before scaling.
-                path[0] = new Vector3((0.5f * tem.x + 70) * Game.Instance.UIRectPos, (tem.y + Math.Abs(0.2f * tem.x) + 200) * Game.Instance.UIRectPos, 0);
-                path[1] = new Vector3((0.05f * tem.x + 70) * Game.Instance.UIRectPos, (tem.y + -350) / 2 * Game.Instance.UIRectPos, 0);
-                path[2] = new Vector3(70 * Game.Instance.UIRectPos, -350 * Game.Instance.UIRectPos, 0);
+                path[0] = new Vector3((0.5f * tem.x + Const.int_LastHandpos_x) * Game.Instance.UIRectPos, (tem.y + Math.Abs(0.2f * tem.x) + 200) * Game.Instance.UIRectPos, 0);
+                path[1] = new Vector3((0.05f * tem.x + Const.int_LastHandpos_x) * Game.Instance.UIRectPos, (tem.y + Const.int_LastHandpos_y) / 2 * Game.Instance.UIRectPos, 0);
+                path[2] = new Vector3(Const.int_LastHandpos_x * Game.Instance.UIRectPos, Const.int_LastHandpos_y * Game.Instance.UIRectPos, 0);
                 Hashtable ht = new Hashtable();
                 ht.Add("path", path);
                 ht.Add("time", 0.8f);
@@ -149,7 +149,7 @@ public class ViewCard : MonoBehaviour
             if ((int)p.Values == this.listid)
             {
                 cardShowType = Enum_CardShowType.Lost;
-                iTween.MoveTo(gameObject, new Vector3(70 * Game.Instance.UIRectPos, -350 * Game.Instance.UIRectPos, 0), 1);
+                iTween.MoveTo(gameObject, new Vector3(Const.int_LastHandpos_x * Game.Instance.UIRectPos, Const.int_LastHandpos_y * Game.Instance.UIRectPos, 0), 1);
                 gameObject.transform.SetAsLastSibling();
                 // Plays the flip; the face is redrawn at 20% of the duration, when the card is
                 // edge-on.
@@ -255,7 +255,7 @@ public class ViewCard : MonoBehaviour
             if ((int)p.Values == listid)
             {
                 cardShowType = Enum_CardShowType.Hand;
-                iTween.MoveTo(gameObject, new Vector3(-70 * Game.Instance.UIRectPos, -350 * Game.Instance.UIRectPos, 0), 0.5f);
+                iTween.MoveTo(gameObject, new Vector3(Const.int_Handpos_x * Game.Instance.UIRectPos, Const.int_Handpos_y * Game.Instance.UIRectPos, 0), 0.5f);
                 gameObject.transform.SetAsLastSibling();
                 faceOneAnim(0.5f);
                 // Waits just past the 0.5 s move before sending the undo to "Lock", so the lock
