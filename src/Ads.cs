@@ -42,21 +42,21 @@ public class Ads : MonoBehaviour {
               break;
           case ShowResult.Finished:
               Debug.Log("AD Finished");
-              List<Award_item> awardList_2 = new List<Award_item>();
+              List<Award_item> awardList = new List<Award_item>();
 
-              Award_item item_2_1 = new Award_item();
-              item_2_1.item_id = 1;
-              item_2_1.num = 500;
-              awardList_2.Add(item_2_1);
+              Award_item coins = new Award_item();
+              coins.item_id = 1;
+              coins.num = 500;
+              awardList.Add(coins);
 
-              foreach (var item in awardList_2)
+              foreach (var item in awardList)
               {
                   Singleton<Game>.Instance.PlayerData.SetItem(item.item_id, item.num);
              }
 
 
              UIManager.GetInstanes().ShowUIForms("UIMainCity_Award");
-              MessageCenter.SendMessage("UI", new KeyValuesUpdate("LevelAward", awardList_2));
+              MessageCenter.SendMessage("UI", new KeyValuesUpdate("LevelAward", awardList));
 
               Singleton<Game>.Instance.PlayerData.AdsNum++;
               MessageCenter.SendMessage("UI", new KeyValuesUpdate("Ads", 0));

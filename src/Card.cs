@@ -26,18 +26,18 @@ public class Card
     /// </summary>
     public void CreateCardArea(Card card, int listid, Enum_CardShowType cardShowType, bool light = false, bool sunlock = false, Transform parent = null)
     {
-        Transform tf = null;
-        Transform Level = null;
+        Transform canvas = null;
+        Transform levelNode = null;
 
 
         GameObject go = null;
-        tf = GameObject.FindGameObjectWithTag("TagCanvas").transform;
+        canvas = GameObject.FindGameObjectWithTag("TagCanvas").transform;
 
-        Level = UnityHelps.FindTheChild(tf.gameObject, "Level");
+        levelNode = UnityHelps.FindTheChild(canvas.gameObject, "Level");
 
         if (parent != null)
         {
-            Level = parent;
+            levelNode = parent;
         }
         go = ResourcesMgr.GetInstance().LoadAsset("Card", false);
         go.GetComponent<ViewCard>().listid = listid;
@@ -58,7 +58,7 @@ public class Card
         go.GetComponent<ViewCard>().card = card;
         // The false argument keeps local values, so Pos and Rot below are read relative to the new
         // parent.
-        go.transform.SetParent(Level, false);
+        go.transform.SetParent(levelNode, false);
         go.GetComponent<RectTransform>().localPosition = card.Pos;
         go.GetComponent<RectTransform>().localRotation = card.Rot;
         if (cardShowType==Enum_CardShowType.Hand)

@@ -10,18 +10,18 @@ public class EffectsAE
     /// </summary>
     public void Play(string Path, Vector3 start, float time, Vector3 end,float power =1)
     {
-        Transform tf = null;
-        Transform Level = null;
+        Transform canvas = null;
+        Transform effect = null;
 
 
         GameObject go = null;
-        tf = GameObject.FindGameObjectWithTag("TagCanvas").transform;
+        canvas = GameObject.FindGameObjectWithTag("TagCanvas").transform;
 
-        Level = UnityHelps.FindTheChild(tf.gameObject, "Effect");
+        effect = UnityHelps.FindTheChild(canvas.gameObject, "Effect");
         
 
         go = ResourcesMgr.GetInstance().LoadAsset(Path, false);
-        go.transform.SetParent(Level, false);
+        go.transform.SetParent(effect, false);
         go.transform.localPosition = start;
         iTween.MoveTo(go, end*Singleton<Game>.Instance.UIRectPos, time);
 

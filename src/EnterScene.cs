@@ -58,13 +58,13 @@ public class EnterScene : Singleton<EnterScene>
     /// </summary>
     void iniuipos()
     {
-        Transform temp = null;
-        Transform temp2 = null;
-        temp = GameObject.FindGameObjectWithTag(Const.SYS_TAG_CANVAS).transform;
-        temp2 = UnityHelps.FindTheChild(temp.gameObject, Const.SYS_NODE_Sciript);
-        float canvaswidth = temp2.gameObject.GetComponent<RectTransform>().localPosition.x;
-        float width=temp2.transform.position.x;
+        Transform canvas = null;
+        Transform scriptNode = null;
+        canvas = GameObject.FindGameObjectWithTag(Const.SYS_TAG_CANVAS).transform;
+        scriptNode = UnityHelps.FindTheChild(canvas.gameObject, Const.SYS_NODE_Sciript);
+        float localX = scriptNode.gameObject.GetComponent<RectTransform>().localPosition.x;
+        float worldX=scriptNode.transform.position.x;
         // If the node's local x is zero, this division yields infinity or NaN.
-        Singleton<Game>.Instance.UIRectPos=width/canvaswidth;
+        Singleton<Game>.Instance.UIRectPos=worldX/localX;
     }
 }

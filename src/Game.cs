@@ -128,9 +128,9 @@ public class Game : Singleton<Game>
     {
         bool value = false;
         // Parsed with the current culture, the same culture ToString used when it was saved.
-        DateTime libaotime = System.Convert.ToDateTime(PlayerData.LostLogonTime);
-        DateTime daytime = System.DateTime.Now;
-        TimeSpan res = daytime.Subtract(libaotime);
+        DateTime lostlogontime = System.Convert.ToDateTime(PlayerData.LostLogonTime);
+        DateTime now = System.DateTime.Now;
+        TimeSpan res = now.Subtract(lostlogontime);
         int dd = res.Days;
         int hh = res.Hours;
         if (dd >= 1 || hh >= 8)

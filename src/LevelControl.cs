@@ -75,7 +75,7 @@ public class LevelControl : MonoBehaviour
     private float Maxdistance = 2 * (float)Math.Pow(Math.Pow(Const.int_CardWight, 2) + Math.Pow(Const.int_CardHight, 2), 0.5);
 
     private List<Award_item> _List_award_item = new List<Award_item>();
-    private List<int> test_TopCards = new List<int>();
+    private List<int> undoTopCards = new List<int>();
 
 
     /// <summary>
@@ -230,15 +230,15 @@ public class LevelControl : MonoBehaviour
             {
                 // 1000 coins buys 5 stock cards. Undo history is cleared because the stock
                 // changed. One card is then drawn after a short delay, without an undo record.
-                int num = 1000;
-                if (num > Singleton<Game>.Instance.PlayerData.Coins)
+                int price = 1000;
+                if (price > Singleton<Game>.Instance.PlayerData.Coins)
                 {
                     Debug.Log("消耗不足");
                     UIManager.GetInstanes().ShowUIForms("UIShop");
                 }
                 else
                 {
-                    Singleton<Game>.Instance.PlayerData.Coins -= num;
+                    Singleton<Game>.Instance.PlayerData.Coins -= price;
                     MessageCenter.SendMessage("UI", new KeyValuesUpdate("ConisShow", Singleton<Game>.Instance.PlayerData.Coins));
 
                     MessageCenter.SendMessage("UI", new KeyValuesUpdate("CloseBuy", 0));
@@ -321,25 +321,25 @@ public class LevelControl : MonoBehaviour
             {
                 // Price of an item: 750 coins for indexes 0-7 and 2000 for index 8. Items are free
                 // in tutorial level 9003 until its tip has been seen.
-                int num = 2000;
+                int price = 2000;
                 if ((int)p.Values < 8)
                 {
-                    num = 750;
+                    price = 750;
 
                 }
                 if (SeletLevel == 9003 && !Singleton<Game>.Instance.PlayerData.GetNewPlayTip(9003))
                 {
-                    num = 0;
+                    price = 0;
                 }
 
-                if (num > Singleton<Game>.Instance.PlayerData.Coins)
+                if (price > Singleton<Game>.Instance.PlayerData.Coins)
                 {
                     Debug.Log("消耗不足");
                     UIManager.GetInstanes().ShowUIForms("UIShop");
                 }
                 else
                 {
-                    Singleton<Game>.Instance.PlayerData.Coins -= num;
+                    Singleton<Game>.Instance.PlayerData.Coins -= price;
                     addItem((int)p.Values, 1);
                     useItem((int)p.Values);
                     MessageCenter.SendMessage("UI", new KeyValuesUpdate("ConisShow", Singleton<Game>.Instance.PlayerData.Coins));
@@ -354,10 +354,10 @@ public class LevelControl : MonoBehaviour
             {
                 // Buying an undo costs 500 coins and applies the undo right away. No counter is
                 // decremented.
-                int num = 500;
-                if (Singleton<Game>.Instance.PlayerData.Coins >= num)
+                int price = 500;
+                if (Singleton<Game>.Instance.PlayerData.Coins >= price)
                 {
-                    Singleton<Game>.Instance.PlayerData.Coins = Singleton<Game>.Instance.PlayerData.Coins - num;
+                    Singleton<Game>.Instance.PlayerData.Coins = Singleton<Game>.Instance.PlayerData.Coins - price;
                     MessageCenter.SendMessage("UI", new KeyValuesUpdate("ConisShow", Singleton<Game>.Instance.PlayerData.Coins));
                 }
                 else
@@ -514,9 +514,9 @@ public class LevelControl : MonoBehaviour
             {
                 // Step counter for the highlight: 4 minus the tips left. Example: 3 left gives
                 // step 1. When all 4 are still left the value is forced to 0.
-                int num = 4 - level.NewPlayerTip.List_TextId.Count;
-                if (num == 4) num = 0;
-                MessageCenter.SendMessage("UI", new KeyValuesUpdate("NewPlayerTipEF", num));
+                int step = 4 - level.NewPlayerTip.List_TextId.Count;
+                if (step == 4) step = 0;
+                MessageCenter.SendMessage("UI", new KeyValuesUpdate("NewPlayerTipEF", step));
 
             }
 
@@ -947,10 +947,10 @@ public class LevelControl : MonoBehaviour
         for (int j2 = 0; j2 < level.List_TopCards.Count; j2++)
         {
             int ID = level.List_TopCards[l_Rand[j2]];
-            bool aa = level.List_TopSunLock.Contains(ID);
+            bool sunLocked = level.List_TopSunLock.Contains(ID);
             if (level.Dic_AreaCards[ID].type == 4 ||
                 (level.Dic_AreaCards[ID].type == 6 && level.Dic_AreaCards[ID].lockCard != 0)
-                || aa
+                || sunLocked
                 )
             {
                 continue;
@@ -1056,31 +1056,31 @@ public class LevelControl : MonoBehaviour
     /// </summary>
     bool LostVsAreaCard(Card lostCard, Card AreaCard, int Arealistid)
     {
-        bool b = false;
-        bool c = false;
-        bool e = false;
-        e = level.List_TopSunLock.Contains(Arealistid);
+        bool playable = false;
+        bool fits = false;
+        bool sunLocked = false;
+        sunLocked = level.List_TopSunLock.Contains(Arealistid);
         if (AreaCard.type == 9)
         {
-            c = AreaCard.color == lostCard.color || lostCard.color == 5;
+            fits = AreaCard.color == lostCard.color || lostCard.color == 5;
         }
         else
         {
-            c = Math.Abs(lostCard.point - AreaCard.point) == 1 || Math.Abs(lostCard.point - AreaCard.point) == 12;
+            fits = Math.Abs(lostCard.point - AreaCard.point) == 1 || Math.Abs(lostCard.point - AreaCard.point) == 12;
         }
 
 
 
-        if (c || lostCard.type == 3 || AreaCard.click == 1)
+        if (fits || lostCard.type == 3 || AreaCard.click == 1)
         {
 
-            if (AreaCard.lockCard != 1 && !e)
+            if (AreaCard.lockCard != 1 && !sunLocked)
             {
-                b = true;
+                playable = true;
             }
         }
 
-        return b;
+        return playable;
     }
 
     void iniItemShow()
@@ -1222,7 +1222,7 @@ public class LevelControl : MonoBehaviour
     /// </summary>
     void LastToAreaCards(int p)
     {
-        test_TopCards.Clear();
+        undoTopCards.Clear();
         for (int i = 0; i < level.List_TopCards.Count; i++)
         {
             if (level.List_TopCards.Count == 0)
@@ -1230,7 +1230,7 @@ public class LevelControl : MonoBehaviour
                 return;
             }
             int id = level.List_TopCards[i];
-            test_TopCards.Add(id);
+            undoTopCards.Add(id);
         }
 
         // Returning an energy card adds it back to the count.
@@ -1251,14 +1251,14 @@ public class LevelControl : MonoBehaviour
 
     void LastToAreaLock()
     {
-        for (int i = 0; i < test_TopCards.Count; i++)
+        for (int i = 0; i < undoTopCards.Count; i++)
         {
-            Debug.Log(test_TopCards[i]);
-            if (!level.List_TopCards.Contains(test_TopCards[i]))
+            Debug.Log(undoTopCards[i]);
+            if (!level.List_TopCards.Contains(undoTopCards[i]))
             {
-                if (Ini_AreaCards[test_TopCards[i]].face == 0)
+                if (Ini_AreaCards[undoTopCards[i]].face == 0)
                 {
-                    KeyValuesUpdate _k = new KeyValuesUpdate("FaceToZero", test_TopCards[i]);
+                    KeyValuesUpdate _k = new KeyValuesUpdate("FaceToZero", undoTopCards[i]);
                     MessageCenter.SendMessage("Card", _k);
                 }
 
@@ -1527,7 +1527,7 @@ public class LevelControl : MonoBehaviour
     /// </summary>
     void SorthandCards()
     {
-        int temp = 0;
+        int index = 0;
         foreach (Card item in level.List_HandCards)
         {
             if (level.List_HandCards.Count == 0)
@@ -1537,10 +1537,10 @@ public class LevelControl : MonoBehaviour
             else
             {
 
-                item.Pos.x = Const.int_Handpos_x - Const.int_HandWight * temp / (level.List_HandCards.Count - 1);
+                item.Pos.x = Const.int_Handpos_x - Const.int_HandWight * index / (level.List_HandCards.Count - 1);
             }
             item.Pos.y = Const.int_Handpos_y;
-            temp++;
+            index++;
         }
     }
 
@@ -1722,18 +1722,18 @@ public class LevelControl : MonoBehaviour
             from = level.Dic_AreaCards[p].Pos;
         level.Power++;
 
-        float num = level.BoxPowerNeed[0] + level.BoxPowerNeed[1] + level.BoxPowerNeed[2];
-        float num2 = level.BoxPowerNeed[0] + level.BoxPowerNeed[1];
-        float num3 = level.BoxPowerNeed[0];
+        float box3Power = level.BoxPowerNeed[0] + level.BoxPowerNeed[1] + level.BoxPowerNeed[2];
+        float box2Power = level.BoxPowerNeed[0] + level.BoxPowerNeed[1];
+        float box1Power = level.BoxPowerNeed[0];
 
-        if (level.Power > num)
+        if (level.Power > box3Power)
         {
             to.x = 400;
             effectsAE.Play(aePath, from, 1, to, level.Power);
         }
-        else if (level.Power > num2)
+        else if (level.Power > box2Power)
         {
-            if (level.Power == num)
+            if (level.Power == box3Power)
             {
                 LevelBox3(Goldbox);
                 boxlockEndGame = true;
@@ -1742,9 +1742,9 @@ public class LevelControl : MonoBehaviour
             to.x = 200;
             effectsAE.Play(aePath, from, 1, to, level.Power);
 
-            float power = (level.Power - num2) / level.BoxPowerNeed[2];
+            float power = (level.Power - box2Power) / level.BoxPowerNeed[2];
             // Cards still needed for the box. 0 is shown as an empty string.
-            string anum = Math.Max((int)(level.BoxPowerNeed[2]) - (int)level.Power + (int)num2, 0).ToString();
+            string anum = Math.Max((int)(level.BoxPowerNeed[2]) - (int)level.Power + (int)box2Power, 0).ToString();
             if (anum == "0")
             {
                 anum = string.Empty;
@@ -1753,9 +1753,9 @@ public class LevelControl : MonoBehaviour
             MessageCenter.SendMessage("UI", new KeyValuesUpdate("goldbox3", anum));
             MessageCenter.SendMessage("UI", new KeyValuesUpdate("Power2", power));
         }
-        else if (level.Power > num3)
+        else if (level.Power > box1Power)
         {
-            if (level.Power == num2)
+            if (level.Power == box2Power)
             {
                 AddHandCards(4);
                 CreatHandCards(4);
@@ -1764,8 +1764,8 @@ public class LevelControl : MonoBehaviour
 
             effectsAE.Play(aePath, from, 1, to, level.Power);
 
-            float power = (level.Power - num3) / level.BoxPowerNeed[1];
-            string anum = Math.Max((int)(level.BoxPowerNeed[1]) - (int)level.Power + (int)num3, 0).ToString();
+            float power = (level.Power - box1Power) / level.BoxPowerNeed[1];
+            string anum = Math.Max((int)(level.BoxPowerNeed[1]) - (int)level.Power + (int)box1Power, 0).ToString();
             if (anum == "0")
             {
                 anum = string.Empty;
@@ -1774,7 +1774,7 @@ public class LevelControl : MonoBehaviour
             MessageCenter.SendMessage("UI", new KeyValuesUpdate("goldbox2", anum));
             MessageCenter.SendMessage("UI", new KeyValuesUpdate("Power1", power));
         }
-        else if (level.Power == num3)
+        else if (level.Power == box1Power)
         {
 
             AddHandCards(4);
@@ -1836,21 +1836,21 @@ public class LevelControl : MonoBehaviour
     void RemovePower()
     {
         PowerNum = 0;
-        float num = level.BoxPowerNeed[0] + level.BoxPowerNeed[1] + level.BoxPowerNeed[2];
-        float num2 = level.BoxPowerNeed[0] + level.BoxPowerNeed[1];
-        float num3 = level.BoxPowerNeed[0];
+        float box3Power = level.BoxPowerNeed[0] + level.BoxPowerNeed[1] + level.BoxPowerNeed[2];
+        float box2Power = level.BoxPowerNeed[0] + level.BoxPowerNeed[1];
+        float box1Power = level.BoxPowerNeed[0];
 
-        if (level.Power >= num)
+        if (level.Power >= box3Power)
         {
-            level.Power = num;
+            level.Power = box3Power;
         }
-        else if (level.Power >= num2)
+        else if (level.Power >= box2Power)
         {
-            level.Power = num2;
-            float power = (level.Power - num2) / level.BoxPowerNeed[2];
+            level.Power = box2Power;
+            float power = (level.Power - box2Power) / level.BoxPowerNeed[2];
             MessageCenter.SendMessage("UI", new KeyValuesUpdate("Power2", power));
 
-            string anum = Math.Max((int)(level.BoxPowerNeed[2]) - (int)level.Power + (int)num2, 0).ToString();
+            string anum = Math.Max((int)(level.BoxPowerNeed[2]) - (int)level.Power + (int)box2Power, 0).ToString();
             if (anum == "0")
             {
                 anum = string.Empty;
@@ -1858,12 +1858,12 @@ public class LevelControl : MonoBehaviour
 
             MessageCenter.SendMessage("UI", new KeyValuesUpdate("goldbox3", anum));
         }
-        else if (level.Power >= num3)
+        else if (level.Power >= box1Power)
         {
-            level.Power = num3;
-            float power = (level.Power - num3) / level.BoxPowerNeed[1];
+            level.Power = box1Power;
+            float power = (level.Power - box1Power) / level.BoxPowerNeed[1];
             MessageCenter.SendMessage("UI", new KeyValuesUpdate("Power1", power));
-            string anum = Math.Max((int)(level.BoxPowerNeed[1]) - (int)level.Power + (int)num3, 0).ToString();
+            string anum = Math.Max((int)(level.BoxPowerNeed[1]) - (int)level.Power + (int)box1Power, 0).ToString();
             if (anum == "0")
             {
                 anum = string.Empty;
@@ -1900,14 +1900,14 @@ public class LevelControl : MonoBehaviour
     /// seed ≥ 1-L. Any other seed keeps index 0. The chosen item is moved to the end of the list.
     /// The gold variant can only be won once per level.
     /// </summary>
-    void LevelBox3(bool num8 = true)
+    void LevelBox3(bool gold = true)
     {
         float smallgailv = Singleton<Game>.Instance.StaticData.Data_level[SeletLevel].Award_BOX_S / 10000.0f;
         float midgailv = Singleton<Game>.Instance.StaticData.Data_level[SeletLevel].Award_BOX_M / 10000.0f;
         float biggailv = Singleton<Game>.Instance.StaticData.Data_level[SeletLevel].Award_BOX_L / 10000.0f;
 
 
-        if (num8)
+        if (gold)
         {
             for (int i = 0; i < 8; i++)
             {
@@ -2241,7 +2241,7 @@ public class LevelControl : MonoBehaviour
     /// </summary>
     bool RectVsRect(Card cardA, Card cardB)
     {
-        bool boolRVR = false;
+        bool overlap = false;
 
         float dt = (cardA.Pos - cardB.Pos).magnitude;
 
@@ -2276,7 +2276,7 @@ public class LevelControl : MonoBehaviour
             box cA = new box(_a, _b, _c, _d);
             box cB = new box(_a1, _b1, _c1, _d1);
 
-            bool b = false;
+            bool crossed = false;
             foreach (line l in cA.List_line)
             {
 
@@ -2284,24 +2284,24 @@ public class LevelControl : MonoBehaviour
                 {
                     if (intersect(l.a, l.b, ll.a, ll.b))
                     {
-                        b = true;
+                        crossed = true;
                         break;
                     }
-                    if (b)
+                    if (crossed)
                     {
                         break;
                     }
                 }
             }
 
-            if (b)
+            if (crossed)
             {
-                boolRVR = true;
+                overlap = true;
             }
 
         }
 
-        return boolRVR;
+        return overlap;
     }
     /// <summary>
     /// Rotates pos by angel degrees, then moves it by posParent. Example: (60,90) at 90° becomes

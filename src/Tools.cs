@@ -126,21 +126,21 @@ public static class Tools
 	/// <param name="maxnum"></param>
 	public  static List<int> RandListInt(int maxnum)
 	{
-		List<int> sudoku2 = new List<int>();
+		List<int> list = new List<int>();
 
 		for (int i = 0; i < maxnum; i++) {
-			sudoku2.Add(i);
+			list.Add(i);
 		}
-		var size = sudoku2.Count;
+		var size = list.Count;
 
 		for (int i = 0; i < size -1; i++)
 		{
 			int rand = UnityEngine.Random.Range(i, size);
-			int tmp = sudoku2[rand];
-			sudoku2[rand] = sudoku2[i];
-			sudoku2[i] = tmp;
+			int tmp = list[rand];
+			list[rand] = list[i];
+			list[i] = tmp;
 		}
-		return sudoku2;
+		return list;
 	}
 
 	/// <summary>

@@ -172,7 +172,7 @@ public class UILevel : BaseUIForm
             }
             if (p.Key == "UndoNum")
             {
-                Text temp = UndoNum.transform.Find("num").GetComponent<Text>();
+                Text num = UndoNum.transform.Find("num").GetComponent<Text>();
                 // Expects "free,paid", for example "1,0". Free undos show in green and take
                 // priority. Paid undos show in white. When both are zero, the add icon shows
                 // instead.
@@ -183,8 +183,8 @@ public class UILevel : BaseUIForm
                 {
 
                     UndoNum.SetActive(true);
-                    temp.text = args[0];
-                    temp.color = new Color(0, 1, 0, 1);
+                    num.text = args[0];
+                    num.color = new Color(0, 1, 0, 1);
                     UndoAdd.GetComponent<Image>().enabled = false;
                 }
                 //付费撤销
@@ -192,8 +192,8 @@ public class UILevel : BaseUIForm
                 {
 
                     UndoNum.SetActive(true);
-                    temp.text = args[1];
-                    temp.color = new Color(1, 1, 1, 1);
+                    num.text = args[1];
+                    num.color = new Color(1, 1, 1, 1);
                     UndoAdd.GetComponent<Image>().enabled = false;
                 }
                 //没有撤销

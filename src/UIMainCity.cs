@@ -167,8 +167,8 @@ public class UIMainCity:BaseUIForm
     void SeletAnim(int levelIndex)
     {
         string name = "Level_" + levelIndex;
-        Transform F = levelList.Find(name);
-        SeletLevel.localPosition = F.localPosition;
+        Transform levelButton = levelList.Find(name);
+        SeletLevel.localPosition = levelButton.localPosition;
     }
 
     /// <summary>
@@ -231,12 +231,12 @@ public class UIMainCity:BaseUIForm
     void Awardicon()
     {
         // Clears and rebuilds the reward markers for every unclaimed level reward.
-        Transform t1 = null;
-        Transform t2 = null;
-        t1 = GameObject.FindGameObjectWithTag("TagCanvas").transform;
-        t2 = UnityHelps.FindTheChild(t1.gameObject, "AwardList");
+        Transform canvas = null;
+        Transform awardList = null;
+        canvas = GameObject.FindGameObjectWithTag("TagCanvas").transform;
+        awardList = UnityHelps.FindTheChild(canvas.gameObject, "AwardList");
 
-        foreach (Transform child in t2)
+        foreach (Transform child in awardList)
         {
             if (child == null)
             {
@@ -263,7 +263,7 @@ public class UIMainCity:BaseUIForm
             int awardId = Singleton<Game>.Instance.StaticData.Data_level[id].level_Award;
             string awardIcon = "Atlas/Item/item_" + Singleton<Game>.Instance.StaticData.Data_Award[awardId].icon;
             awardpl.transform.Find("Image").GetComponent<Image>().sprite = Resources.Load<GameObject>(awardIcon).GetComponent<SpriteRenderer>().sprite;
-            awardpl.transform.SetParent(t2, false);
+            awardpl.transform.SetParent(awardList, false);
 
             int sLevel=id;
             // Ids above 9000 share a map button with id - 9000, e.g. 9005 shows on Level_5.

@@ -37,18 +37,18 @@ public class UIMainCity_Selet:BaseUIForm{
     /// </summary>
     static string FileLevel(int seletlevel)
     {
-        string patch = null;
+        string path = null;
         GameObject cardpl = null;
         int n = 0;
         // Loads the level's card prefab only to count its children, then removes it.
-        patch = "LevelPrefab/Card_" + seletlevel;
-        cardpl = ResourcesMgr.GetInstance().LoadAsset(patch, false);
+        path = "LevelPrefab/Card_" + seletlevel;
+        cardpl = ResourcesMgr.GetInstance().LoadAsset(path, false);
         foreach (Transform t in cardpl.transform)
         {
-            int oi = int.Parse(t.name.Split('_')[1]);
+            int cardId = int.Parse(t.name.Split('_')[1]);
             // Children numbered 350, 351, 800 and 801 are left out of the count; every other
             // "<prefix>_<n>" child counts once.
-            if (oi == 350 || oi == 351 || oi == 800 || oi == 801)
+            if (cardId == 350 || cardId == 351 || cardId == 800 || cardId == 801)
             {
                 continue;
             }

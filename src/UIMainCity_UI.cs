@@ -46,13 +46,13 @@ public class UIMainCity_UI : BaseUIForm
     }
     void Update()
     {
-        DateTime temp1 = Convert.ToDateTime(Singleton<Game>.Instance.PlayerData.LibaoTime);
-        DateTime temp2 = System.DateTime.Now;
+        DateTime endtime = Convert.ToDateTime(Singleton<Game>.Instance.PlayerData.LibaoTime);
+        DateTime now = System.DateTime.Now;
         // The gift pack runs for 5 hours from LibaoTime; the label shows the time left as h:m:s
         // without zero padding.
-        temp1 = temp1.AddHours(5);
-        TimeSpan t = temp1.Subtract(temp2);
-        time.text = t.Hours + ":" + t.Minutes + ":" + t.Seconds;
+        endtime = endtime.AddHours(5);
+        TimeSpan left = endtime.Subtract(now);
+        time.text = left.Hours + ":" + left.Minutes + ":" + left.Seconds;
     }
     void upuidata(KeyValuesUpdate p)
     {
@@ -101,11 +101,11 @@ public class UIMainCity_UI : BaseUIForm
         {
             return;
         }
-        DateTime temp1 = Convert.ToDateTime(Singleton<Game>.Instance.PlayerData.LibaoTime);
-        DateTime temp2 = System.DateTime.Now;
-        temp1 = temp1.AddHours(5);
+        DateTime endtime = Convert.ToDateTime(Singleton<Game>.Instance.PlayerData.LibaoTime);
+        DateTime now = System.DateTime.Now;
+        endtime = endtime.AddHours(5);
 
-        if (temp1.Subtract(temp2).TotalSeconds < 0)
+        if (endtime.Subtract(now).TotalSeconds < 0)
         {
             return;
         }

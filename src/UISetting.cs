@@ -8,7 +8,7 @@ public class UISetting : BaseUIForm {
 	public Transform MusicVolume;
 	public Transform SoundVolume;
     private float lastSound;
-    int n;
+    int frames;
 
     void Awake()
     {
@@ -99,11 +99,11 @@ public class UISetting : BaseUIForm {
 
     void Update()
     {
-        n++;
+        frames++;
 
-        if (n >= 30)
+        if (frames >= 30)
         {
-            n = 0;
+            frames = 0;
             if (Mathf.Abs(SoundVolume.GetComponent<Slider>().value - lastSound)>0.05)
             {
                 Singleton<Game>.Instance.Audio.PlaySound("Undo");

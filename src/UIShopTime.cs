@@ -49,12 +49,12 @@ public class UIShopTime : BaseUIForm {
 	
 	void Update()
 	{
-		 DateTime ScoreDate1  = Convert.ToDateTime (Singleton<Game> .Instance.PlayerData.LibaoTime);// 获取一个时间
-		DateTime ScoreDate2 = DateTime.Now;//获取另外一个时间
-		ScoreDate1 = ScoreDate1.AddHours (5);
-		TimeSpan SpDate = (ScoreDate1.Subtract(ScoreDate2));
-		if(SpDate.Seconds>=0)
-			time.text = SpDate.Hours+":"+SpDate.Minutes+":"+SpDate.Seconds;
+		 DateTime endtime  = Convert.ToDateTime (Singleton<Game> .Instance.PlayerData.LibaoTime);// 获取一个时间
+		DateTime now = DateTime.Now;//获取另外一个时间
+		endtime = endtime.AddHours (5);
+		TimeSpan left = (endtime.Subtract(now));
+		if(left.Seconds>=0)
+			time.text = left.Hours+":"+left.Minutes+":"+left.Seconds;
 	}
 	
 	//購買完成

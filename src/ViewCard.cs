@@ -78,12 +78,12 @@ public class ViewCard : MonoBehaviour
                 // Stops further clicks while the card flies, so one card cannot be sent twice.
                 transform.Find("BG").GetComponent<Image>().raycastTarget = false;
                 Vector3[] path = new Vector3[3];
-                Vector3 tem = gameObject.transform.localPosition;
+                Vector3 pos = gameObject.transform.localPosition;
                 // Curved path to the discard spot at (70, -350). Positions are scaled by UIRectPos
                 // because iTween path points are world coordinates. Example: from x=100, y=0 the
                 // first point is (120, 220) before scaling.
-                path[0] = new Vector3((0.5f * tem.x + Const.int_LastHandpos_x) * Game.Instance.UIRectPos, (tem.y + Math.Abs(0.2f * tem.x) + 200) * Game.Instance.UIRectPos, 0);
-                path[1] = new Vector3((0.05f * tem.x + Const.int_LastHandpos_x) * Game.Instance.UIRectPos, (tem.y + Const.int_LastHandpos_y) / 2 * Game.Instance.UIRectPos, 0);
+                path[0] = new Vector3((0.5f * pos.x + Const.int_LastHandpos_x) * Game.Instance.UIRectPos, (pos.y + Math.Abs(0.2f * pos.x) + 200) * Game.Instance.UIRectPos, 0);
+                path[1] = new Vector3((0.05f * pos.x + Const.int_LastHandpos_x) * Game.Instance.UIRectPos, (pos.y + Const.int_LastHandpos_y) / 2 * Game.Instance.UIRectPos, 0);
                 path[2] = new Vector3(Const.int_LastHandpos_x * Game.Instance.UIRectPos, Const.int_LastHandpos_y * Game.Instance.UIRectPos, 0);
                 Hashtable ht = new Hashtable();
                 ht.Add("path", path);
@@ -121,12 +121,12 @@ public class ViewCard : MonoBehaviour
             {
                 transform.Find("BG").GetComponent<Image>().raycastTarget = false;
                 Vector3[] path = new Vector3[3];
-                Vector3 tem = gameObject.transform.localPosition;
+                Vector3 pos = gameObject.transform.localPosition;
                 // Rises about 100 units, then drops 1000 below its start, which takes it off
                 // screen. It never comes back to a zone.
-                path[0] = new Vector3((0.8f * tem.x + 14) * Game.Instance.UIRectPos, (tem.y + Math.Abs(0.2f * tem.x) + 200) * Game.Instance.UIRectPos, 0);
-                path[1] = new Vector3(tem.x * Game.Instance.UIRectPos, (tem.y + 100) * Game.Instance.UIRectPos, 0);
-                path[2] = new Vector3(tem.x * Game.Instance.UIRectPos, (tem.y - 1000) * Game.Instance.UIRectPos, 0);
+                path[0] = new Vector3((0.8f * pos.x + 14) * Game.Instance.UIRectPos, (pos.y + Math.Abs(0.2f * pos.x) + 200) * Game.Instance.UIRectPos, 0);
+                path[1] = new Vector3(pos.x * Game.Instance.UIRectPos, (pos.y + 100) * Game.Instance.UIRectPos, 0);
+                path[2] = new Vector3(pos.x * Game.Instance.UIRectPos, (pos.y - 1000) * Game.Instance.UIRectPos, 0);
                 Hashtable ht = new Hashtable();
                 ht.Add("path", path);
                 ht.Add("time", 0.8f);
@@ -301,15 +301,15 @@ public class ViewCard : MonoBehaviour
             // Values is float[]: [0] is the listid and [2] the y row of the sweep. [1] is not
             // read. This check runs before the int casts below only because of its place in the
             // order.
-            float[] index = p.Values as float[];
-            if (index[0] == listid)
+            float[] values = p.Values as float[];
+            if (values[0] == listid)
             {
                 transform.Find("BG").GetComponent<Image>().raycastTarget = false;
                 gameObject.transform.SetAsLastSibling();
                 Vector3[] path = new Vector3[2];
                 Vector3 tem = gameObject.transform.localPosition;
-                path[0] = new Vector3(400 * Game.Instance.UIRectPos, index[2] * Game.Instance.UIRectPos, 0);
-                path[1] = new Vector3(-1200 * Game.Instance.UIRectPos, index[2] * Game.Instance.UIRectPos, 0);
+                path[0] = new Vector3(400 * Game.Instance.UIRectPos, values[2] * Game.Instance.UIRectPos, 0);
+                path[1] = new Vector3(-1200 * Game.Instance.UIRectPos, values[2] * Game.Instance.UIRectPos, 0);
                 Hashtable ht = new Hashtable();
                 ht.Add("path", path);
                 ht.Add("time", 0.5f);
@@ -357,8 +357,8 @@ public class ViewCard : MonoBehaviour
         if (p.Key == "LostToArea")
         {
             // Values is a CardTile that holds the target position and rotation.
-            CardTile tag = p.Values as CardTile;
-            if (tag.listid == listid)
+            CardTile tile = p.Values as CardTile;
+            if (tile.listid == listid)
             {
                 cardShowType = Enum_CardShowType.Area;
                 transform.Find("BG").GetComponent<Image>().raycastTarget = true;
@@ -366,9 +366,9 @@ public class ViewCard : MonoBehaviour
                 {
                     transform.Find("EF2").gameObject.SetActive(true);
                 }
-                iTween.MoveTo(gameObject, new Vector3(tag.Pos.x * Game.Instance.UIRectPos, tag.Pos.y * Game.Instance.UIRectPos, 0), 1);
+                iTween.MoveTo(gameObject, new Vector3(tile.Pos.x * Game.Instance.UIRectPos, tile.Pos.y * Game.Instance.UIRectPos, 0), 1);
                 gameObject.transform.SetAsLastSibling();
-                float z = tag.Rot.eulerAngles.z;
+                float z = tile.Rot.eulerAngles.z;
                 // Four extra turns end on the tile's own tilt.
                 iTween.RotateTo(gameObject, new Vector3(0, 0, z + 360 * 4), 1);
                 // Sent just after the 1 s move ends, as with the hand undo.
@@ -429,7 +429,7 @@ public class ViewCard : MonoBehaviour
         string cardfaceRight;
         string cardfaceLeft;
         string upstr;
-        string p;
+        string prefix;
         // The item atlas numbers are offset by 10 from itemid.
         int itemid = card.itemid + 10;
         string itemStr = "Atlas/Item/Item_" + itemid;
@@ -448,29 +448,29 @@ public class ViewCard : MonoBehaviour
         //红心方块 蓝心梅花
         if (card.color == 1 || card.color == 3)//暂时有规律对应 用的时候 记得把白的数值改动
         {
-            p = "1";
+            prefix = "1";
         }
         else
         {
-            p = "2";
+            prefix = "2";
         }
         if (card.type == 2)//金 spot点牌
         {
-            p = "4";
+            prefix = "4";
         }
         if (card.type == 3)//银 statg 阶段牌
         {
-            p = "5";
+            prefix = "5";
             // For type 3 the two corners show the point and the next point. Example: point 7 gives
             // 507 and 508.
-            cardfaceLeft = "Atlas/Card/" + p + card.point.ToString().PadLeft(2, '0');
-            cardfaceRight = "Atlas/Card/" + p + (card.point + 1).ToString().PadLeft(2, '0');
+            cardfaceLeft = "Atlas/Card/" + prefix + card.point.ToString().PadLeft(2, '0');
+            cardfaceRight = "Atlas/Card/" + prefix + (card.point + 1).ToString().PadLeft(2, '0');
         }
         else
         {
-            // The point is padded to two digits. Example: p=1, point 3 gives "Atlas/Card/103".
-            cardfaceLeft = "Atlas/Card/" + p + card.point.ToString().PadLeft(2, '0');
-            cardfaceRight = "Atlas/Card/" + p + card.point.ToString().PadLeft(2, '0');
+            // The point is padded to two digits. Example: prefix=1, point 3 gives "Atlas/Card/103".
+            cardfaceLeft = "Atlas/Card/" + prefix + card.point.ToString().PadLeft(2, '0');
+            cardfaceRight = "Atlas/Card/" + prefix + card.point.ToString().PadLeft(2, '0');
         }
         transform.Find("BG/num").GetComponent<Text>().text = numStr;
         if (card.face == 0)//显示卡背
