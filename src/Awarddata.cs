@@ -44,10 +44,7 @@ public class Award_item
         {
             go.name = item.name;
         }
-        Sprite temp = Resources.Load<GameObject>("Atlas/Item/Item_" + item.icon).GetComponent<SpriteRenderer>().sprite;
-
-
-        go.GetComponent<Image>().sprite = temp;
+        go.GetComponent<Image>().sprite = Resources.Load<GameObject>("Atlas/Item/Item_" + item.icon).GetComponent<SpriteRenderer>().sprite;
         // A count of zero shows an empty label instead of "0".
         if (item.num == 0)
         {

@@ -26,20 +26,15 @@ public class Card
     /// </summary>
     public void CreateCardArea(Card card, int listid, Enum_CardShowType cardShowType, bool light = false, bool sunlock = false, Transform parent = null)
     {
-        Transform canvas = null;
-        Transform levelNode = null;
+        Transform canvas = GameObject.FindGameObjectWithTag("TagCanvas").transform;
 
-
-        GameObject go = null;
-        canvas = GameObject.FindGameObjectWithTag("TagCanvas").transform;
-
-        levelNode = UnityHelps.FindTheChild(canvas.gameObject, "Level");
+        Transform levelNode = UnityHelps.FindTheChild(canvas.gameObject, "Level");
 
         if (parent != null)
         {
             levelNode = parent;
         }
-        go = ResourcesMgr.GetInstance().LoadAsset("Card", false);
+        GameObject go = ResourcesMgr.GetInstance().LoadAsset("Card", false);
         go.GetComponent<ViewCard>().listid = listid;
         go.GetComponent<ViewCard>().cardShowType = cardShowType;
         if (light)

@@ -10,17 +10,12 @@ public class EffectsAE
     /// </summary>
     public void Play(string Path, Vector3 start, float time, Vector3 end,float power =1)
     {
-        Transform canvas = null;
-        Transform effect = null;
+        Transform canvas = GameObject.FindGameObjectWithTag("TagCanvas").transform;
 
-
-        GameObject go = null;
-        canvas = GameObject.FindGameObjectWithTag("TagCanvas").transform;
-
-        effect = UnityHelps.FindTheChild(canvas.gameObject, "Effect");
+        Transform effect = UnityHelps.FindTheChild(canvas.gameObject, "Effect");
         
 
-        go = ResourcesMgr.GetInstance().LoadAsset(Path, false);
+        GameObject go = ResourcesMgr.GetInstance().LoadAsset(Path, false);
         go.transform.SetParent(effect, false);
         go.transform.localPosition = start;
         iTween.MoveTo(go, end*Singleton<Game>.Instance.UIRectPos, time);

@@ -58,10 +58,8 @@ public class EnterScene : Singleton<EnterScene>
     /// </summary>
     void iniuipos()
     {
-        Transform canvas = null;
-        Transform scriptNode = null;
-        canvas = GameObject.FindGameObjectWithTag(Const.SYS_TAG_CANVAS).transform;
-        scriptNode = UnityHelps.FindTheChild(canvas.gameObject, Const.SYS_NODE_Sciript);
+        Transform canvas = GameObject.FindGameObjectWithTag(Const.SYS_TAG_CANVAS).transform;
+        Transform scriptNode = UnityHelps.FindTheChild(canvas.gameObject, Const.SYS_NODE_Sciript);
         float localX = scriptNode.gameObject.GetComponent<RectTransform>().localPosition.x;
         float worldX=scriptNode.transform.position.x;
         // If the node's local x is zero, this division yields infinity or NaN.

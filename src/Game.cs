@@ -91,12 +91,10 @@ public class Game : Singleton<Game>
         PlayerPrefs.DeleteAll();
         SeletLevel = 1;
         DateTime logontime = System.DateTime.Now;
-        DateTime firstlogontime = System.DateTime.Now;
-        DateTime daytime = System.DateTime.Now;
         PlayerData.LostLogonTime = logontime.ToString();
-        PlayerData.FirstLogonTime = firstlogontime.ToString();
+        PlayerData.FirstLogonTime = logontime.ToString();
         PlayerData.Libao = UnityEngine.Random.Range(1, 4);
-        PlayerData.LibaoTime = daytime.ToString();
+        PlayerData.LibaoTime = logontime.ToString();
         PlayerData.AdsNum = 0;
         this.PlayerData.Coins = 10000;
         this.PlayerData.Undo = 9;
@@ -126,17 +124,12 @@ public class Game : Singleton<Game>
     /// </summary>
     public bool daytime()
     {
-        bool value = false;
         // Parsed with the current culture, the same culture ToString used when it was saved.
         DateTime lostlogontime = System.Convert.ToDateTime(PlayerData.LostLogonTime);
         DateTime now = System.DateTime.Now;
         TimeSpan res = now.Subtract(lostlogontime);
         int dd = res.Days;
         int hh = res.Hours;
-        if (dd >= 1 || hh >= 8)
-        {
-            value = true;
-        }
-        return value;
+        return dd >= 1 || hh >= 8;
     }
 }

@@ -68,10 +68,8 @@ public class GlobalTool : MonoBehaviour
     private void OnGUI() {
         GUI.skin.label.normal.textColor = new Color(255, 255, 255, 1.0f);
         GUI.Label(new Rect(0, 0 + 13, 200, 200), "FPS:" + f_FPS.ToString("f2"));
-        var verts_ = verts.ToString("Verts: #,##0");
-        GUILayout.Label(verts_);
-        string tris_ = tris.ToString("Tris: #,##0");
-        GUILayout.Label(tris_);
+        GUILayout.Label(verts.ToString("Verts: #,##0"));
+        GUILayout.Label(tris.ToString("Tris: #,##0"));
     }
 
     // Update is called once per frame

@@ -598,8 +598,7 @@ public class LevelControl : MonoBehaviour
     /// </summary>
     void iniLostCardHardCard()
     {
-        leveldata _Data = new leveldata();
-        _Data = Singleton<Game>.Instance.StaticData.Data_level[SeletLevel];
+        leveldata _Data = Singleton<Game>.Instance.StaticData.Data_level[SeletLevel];
         if (_Data.level_Tile == 0)
         {
             Tile = false;
@@ -677,13 +676,11 @@ public class LevelControl : MonoBehaviour
     /// </summary>
     List<CardTile> FileLevel(int seletlevel)
     {
-        string path = null;
-        GameObject go = null;
         int creatListid = 0;
         List<CardTile> _listCardTile = new List<CardTile>();
 
-        path = "LevelPrefab/Card_" + seletlevel;
-        go = ResourcesMgr.GetInstance().LoadAsset(path, false);
+        string path = "LevelPrefab/Card_" + seletlevel;
+        GameObject go = ResourcesMgr.GetInstance().LoadAsset(path, false);
 
 
 
@@ -1707,8 +1704,7 @@ public class LevelControl : MonoBehaviour
     void AddPower(int p)
     {
         EffectsAE effectsAE = new EffectsAE();
-        Vector3 from;
-        from = new Vector3();
+        Vector3 from = new Vector3();
         Vector3 to = new Vector3(0, 400, 0);
         string aePath = "Art/AE/CardAE";
         // Negative ids start the effect from the discard position.
@@ -1816,8 +1812,7 @@ public class LevelControl : MonoBehaviour
     void LightPowerAe(int p)
     {
         EffectsAE effectsAE = new EffectsAE();
-        Vector3 from;
-        from = new Vector3();
+        Vector3 from = new Vector3();
         Vector3 to = new Vector3(0, 400, 0);
         string aePath = "Art/AE/LpAE";
 
@@ -1957,9 +1952,8 @@ public class LevelControl : MonoBehaviour
             Debug.Log("awardindex=" + award_index + "seed=" + seed);
 
 
-            Award_item _item = new Award_item();
 
-            _item = _List_award_item[award_index];
+            Award_item _item = _List_award_item[award_index];
             Singleton<Game>.Instance.PlayerData.SetItem(_item.item_id, _item.num);
             _List_award_item.RemoveAt(award_index);
             _List_award_item.Add(_item);
@@ -2013,9 +2007,8 @@ public class LevelControl : MonoBehaviour
             Debug.Log("awardindex=" + award_index);
 
 
-            Award_item _item = new Award_item();
 
-            _item = _List_award_item[award_index];
+            Award_item _item = _List_award_item[award_index];
             Singleton<Game>.Instance.PlayerData.SetItem(_item.item_id, _item.num);
             _List_award_item.RemoveAt(award_index);
             _List_award_item.Add(_item);
@@ -2252,26 +2245,15 @@ public class LevelControl : MonoBehaviour
         }
         else if (dt < Maxdistance)
         {
-            Vector2 _a, _b, _c, _d;
+            Vector2 _a = posChenge(cardA.Pos, new Vector2(60, 90), cardA.Rot.eulerAngles.z);
+            Vector2 _b = posChenge(cardA.Pos, new Vector2(-60, 90), cardA.Rot.eulerAngles.z);
+            Vector2 _c = posChenge(cardA.Pos, new Vector2(-60, -90), cardA.Rot.eulerAngles.z);
+            Vector2 _d = posChenge(cardA.Pos, new Vector2(60, -90), cardA.Rot.eulerAngles.z);
 
-            _a = new Vector2(60, 90);
-            _a = posChenge(cardA.Pos, _a, cardA.Rot.eulerAngles.z);
-            _b = new Vector2(-60, 90);
-            _b = posChenge(cardA.Pos, _b, cardA.Rot.eulerAngles.z);
-            _c = new Vector2(-60, -90);
-            _c = posChenge(cardA.Pos, _c, cardA.Rot.eulerAngles.z);
-            _d = new Vector2(60, -90);
-            _d = posChenge(cardA.Pos, _d, cardA.Rot.eulerAngles.z);
-
-            Vector2 _a1, _b1, _c1, _d1;
-            _a1 = new Vector2(60, 90);
-            _a1 = posChenge(cardB.Pos, _a1, cardB.Rot.eulerAngles.z);
-            _b1 = new Vector2(-60, 90);
-            _b1 = posChenge(cardB.Pos, _b1, cardB.Rot.eulerAngles.z);
-            _c1 = new Vector2(-60, -90);
-            _c1 = posChenge(cardB.Pos, _c1, cardB.Rot.eulerAngles.z);
-            _d1 = new Vector2(60, -90);
-            _d1 = posChenge(cardB.Pos, _d1, cardB.Rot.eulerAngles.z);
+            Vector2 _a1 = posChenge(cardB.Pos, new Vector2(60, 90), cardB.Rot.eulerAngles.z);
+            Vector2 _b1 = posChenge(cardB.Pos, new Vector2(-60, 90), cardB.Rot.eulerAngles.z);
+            Vector2 _c1 = posChenge(cardB.Pos, new Vector2(-60, -90), cardB.Rot.eulerAngles.z);
+            Vector2 _d1 = posChenge(cardB.Pos, new Vector2(60, -90), cardB.Rot.eulerAngles.z);
 
             box cA = new box(_a, _b, _c, _d);
             box cB = new box(_a1, _b1, _c1, _d1);
@@ -2310,10 +2292,10 @@ public class LevelControl : MonoBehaviour
     Vector2 posChenge(Vector2 posParent, Vector2 pos, float angel)
     {
         Vector2 p = new Vector2();
-        double cr = Mathf.Cos(angel * (float)(Math.PI / 180));
-        double sr = Mathf.Sin(angel * (float)(Math.PI / 180));
-        p.x = pos.x * (float)cr - pos.y * (float)sr + posParent.x;
-        p.y = pos.y * (float)cr + pos.x * (float)sr + posParent.y;
+        float cr = Mathf.Cos(angel * (float)(Math.PI / 180));
+        float sr = Mathf.Sin(angel * (float)(Math.PI / 180));
+        p.x = pos.x * cr - pos.y * sr + posParent.x;
+        p.y = pos.y * cr + pos.x * sr + posParent.y;
 
         return p;
     }

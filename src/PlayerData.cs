@@ -529,24 +529,16 @@ public class PlayerData  {
 	//得到所有
 	private bool GetStringData(string dataname,int id)
 	{
-		bool ad = false;
 		string s = PlayerPrefs.GetString (dataname);
 		if (string.IsNullOrEmpty (s)) 
 		{
-			return ad;
+			return false;
 		}
 		else 
 		{
 			string[] ss = s.Split (new char [] { ',' });			
 
-			if(ss.Contains(id.ToString()))
-			{
-				return ad=true;
-			}
-			else
-			{
-				return ad;
-			}
+			return ss.Contains(id.ToString());
 		}
 	}
 }

@@ -46,7 +46,7 @@ public partial class ResourcesMgr : MonoBehaviour {
         GameObject go = this.LoadResource<GameObject>(path, isCatch);
 
         //示例化克隆资源，因为不希望修改资源内容
-        GameObject goClone = GameObject.Instantiate(go) as GameObject;
+        GameObject goClone = GameObject.Instantiate(go);
         // On failure this only logs and still returns null, so callers must check the result.
         if (goClone == null)
         {

@@ -25,13 +25,11 @@ public static class Tools
     /// </summary>
     public static List<CardTile> FileLevel(int seletlevel)
     {
-        string path = null;
-        GameObject levelObjs = null;
         int listtempid = 0;
         List<CardTile> TileInfolist = new List<CardTile>();
       
-        path = "LevelPrefab/Card_" + seletlevel;
-        levelObjs = ResourcesMgr.GetInstance().LoadAsset(path,false);
+        string path = "LevelPrefab/Card_" + seletlevel;
+        GameObject levelObjs = ResourcesMgr.GetInstance().LoadAsset(path,false);
 
 
         foreach (Transform SceneTile in levelObjs.transform)
@@ -179,9 +177,8 @@ public static class Tools
 		}
 		else 
 		{
-			Award_item tempitem= new Award_item ();
 			// Other table types draw exactly one item from this same table.
-			tempitem=WightItem (id);
+			Award_item tempitem=WightItem (id);
 			Award_Item.Add (tempitem);
 		}
 		return Award_Item;
@@ -199,9 +196,8 @@ public static class Tools
         {
             if (temp.name != "Text" && temp.name.Split('_')[0] == "Text") 
             {
-                string text = string.Empty;
                 int id = int.Parse(temp.name.Split('_')[1]);
-                text = iniLanguagedata(id);
+                string text = iniLanguagedata(id);
                 if (Textdata != null) 
                 {
                     for (int i = 0; i < Textdata.Length; i++)
@@ -227,8 +223,7 @@ public static class Tools
     /// <param name="TextArg"></param>
     public static string BulitText(int id, string[] TextArg = null)
     {
-        string text = string.Empty;
-        text = iniLanguagedata(id);
+        string text = iniLanguagedata(id);
         text = bulitText(text, TextArg);
         return text;
     }

@@ -94,8 +94,7 @@ public class UILevel : BaseUIForm
                 _score = (int)p.Values;
                 // The bar fills at 8000 points and is capped there. For example, 4000 shows 0.5
                 // and 12000 shows 1.
-                float temp = Mathf.Min(_score / 8000f, 1);
-                Score_Slider.value = temp;
+                Score_Slider.value = Mathf.Min(_score / 8000f, 1);
 
             }
             if (p.Key == "LightPowerScore")
@@ -152,8 +151,7 @@ public class UILevel : BaseUIForm
                 // "Score" message replaces this total.
                 _score += Const.int_HandScore;
                 Score.text = _score.ToString();
-                float temp = Mathf.Min(_score / 8000f, 1);
-                Score_Slider.value = temp;
+                Score_Slider.value = Mathf.Min(_score / 8000f, 1);
             }
             if (p.Key == "EndWin")
             {

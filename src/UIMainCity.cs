@@ -231,10 +231,8 @@ public class UIMainCity:BaseUIForm
     void Awardicon()
     {
         // Clears and rebuilds the reward markers for every unclaimed level reward.
-        Transform canvas = null;
-        Transform awardList = null;
-        canvas = GameObject.FindGameObjectWithTag("TagCanvas").transform;
-        awardList = UnityHelps.FindTheChild(canvas.gameObject, "AwardList");
+        Transform canvas = GameObject.FindGameObjectWithTag("TagCanvas").transform;
+        Transform awardList = UnityHelps.FindTheChild(canvas.gameObject, "AwardList");
 
         foreach (Transform child in awardList)
         {
@@ -258,8 +256,7 @@ public class UIMainCity:BaseUIForm
                 continue;
             }
           
-            GameObject awardpl=null;
-            awardpl = ResourcesMgr.GetInstance().LoadAsset("Animation/ObjAnim/Award", false);
+            GameObject awardpl = ResourcesMgr.GetInstance().LoadAsset("Animation/ObjAnim/Award", false);
             int awardId = Singleton<Game>.Instance.StaticData.Data_level[id].level_Award;
             string awardIcon = "Atlas/Item/item_" + Singleton<Game>.Instance.StaticData.Data_Award[awardId].icon;
             awardpl.transform.Find("Image").GetComponent<Image>().sprite = Resources.Load<GameObject>(awardIcon).GetComponent<SpriteRenderer>().sprite;
@@ -306,8 +303,7 @@ public class UIMainCity:BaseUIForm
     void AwardLevel(int level)
     {
         int awardItemId = Singleton<Game>.Instance.StaticData.Data_Award[Singleton<Game>.Instance.StaticData.Data_level[level].level_Award].id;
-        List<Award_item> data_award = new List<Award_item>();
-        data_award=Tools.GetAward_item(awardItemId);
+        List<Award_item> data_award = Tools.GetAward_item(awardItemId);
         // Marks the reward as claimed before adding items, so a second tap never pays twice.
         Singleton<Game>.Instance.PlayerData.SetLevelAward(level);
         foreach (Award_item item in data_award)

@@ -36,7 +36,7 @@ public class UIMainCity_Achieve : BaseUIForm
                 // Both achievement rewards pay out as item id 1, with the amount read back from
                 // the label set by UpdataAchieve.
                 item.item_id = 1;
-                item.num = int.Parse(StarNumAward.text.ToString());
+                item.num = int.Parse(StarNumAward.text);
                 data_award.Add(item);
                 foreach (Award_item award  in data_award)
                 {
@@ -58,7 +58,7 @@ public class UIMainCity_Achieve : BaseUIForm
                 List<Award_item> data_award = new List<Award_item>();
                 Award_item item = new Award_item();
                 item.item_id = 1;
-                item.num = int.Parse(GoldNumAward.text.ToString());
+                item.num = int.Parse(GoldNumAward.text);
                 data_award.Add(item);
                 foreach (Award_item award in data_award)
                 {
@@ -84,8 +84,6 @@ public class UIMainCity_Achieve : BaseUIForm
     /// </summary>
     void UpdataAchieve()
     {
-        Achievedata sdata = new Achievedata();
-        Achievedata gdata = new Achievedata();
         int gold = Singleton<Game>.Instance.PlayerData.AchieveGold;
         int star = Singleton<Game>.Instance.PlayerData.AchieveStar;
 
@@ -98,7 +96,7 @@ public class UIMainCity_Achieve : BaseUIForm
         }
         else
         {
-            gdata = Singleton<Game>.Instance.StaticData.Data_Achieve[gold + 1001];
+            Achievedata gdata = Singleton<Game>.Instance.StaticData.Data_Achieve[gold + 1001];
             GoldNum.text = Singleton<Game>.Instance.PlayerData.GetLevelGoldBoxAll().ToString();
             GoldNumTarget.text = gdata.target.ToString();
             GoldNumAward.text =  gdata.num.ToString();
@@ -120,7 +118,7 @@ public class UIMainCity_Achieve : BaseUIForm
         }
         else
         {
-            sdata = Singleton<Game>.Instance.StaticData.Data_Achieve[star+1];
+            Achievedata sdata = Singleton<Game>.Instance.StaticData.Data_Achieve[star+1];
             StarNum.text = Singleton<Game>.Instance.PlayerData.GetLevelSartAll().ToString();
             StarNumTarget.text = sdata.target.ToString();
             StarNumAward.text = sdata.num.ToString();

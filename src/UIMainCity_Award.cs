@@ -37,10 +37,9 @@ public class UIMainCity_Award:BaseUIForm {
     {
         if (p.Key == "LevelAward")
         {
-            List<Award_item> data_Award = new List<Award_item>();
             // The message value must be a List<Award_item>; any other type gives null and the loop
             // throws.
-            data_Award = p.Values as List<Award_item>;
+            List<Award_item> data_Award = p.Values as List<Award_item>;
             foreach (Award_item  item in data_Award)
             {
                 item.ShowItem(item, itemPlane);

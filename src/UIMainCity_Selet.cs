@@ -37,12 +37,10 @@ public class UIMainCity_Selet:BaseUIForm{
     /// </summary>
     static string FileLevel(int seletlevel)
     {
-        string path = null;
-        GameObject cardpl = null;
         int n = 0;
         // Loads the level's card prefab only to count its children, then removes it.
-        path = "LevelPrefab/Card_" + seletlevel;
-        cardpl = ResourcesMgr.GetInstance().LoadAsset(path, false);
+        string path = "LevelPrefab/Card_" + seletlevel;
+        GameObject cardpl = ResourcesMgr.GetInstance().LoadAsset(path, false);
         foreach (Transform t in cardpl.transform)
         {
             int cardId = int.Parse(t.name.Split('_')[1]);

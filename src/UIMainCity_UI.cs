@@ -72,12 +72,10 @@ public class UIMainCity_UI : BaseUIForm
     void UpdataHong()
     {
         hong.enabled = false;
-        Achievedata sdata = new Achievedata();
-        Achievedata gdata = new Achievedata();
         int gold=Singleton<Game>.Instance.PlayerData.AchieveGold;
         int star=Singleton<Game>.Instance.PlayerData.AchieveStar;
-        gdata = Singleton<Game>.Instance.StaticData.Data_Achieve[gold + 1001];
-        sdata = Singleton<Game>.Instance.StaticData.Data_Achieve[star+1];
+        Achievedata gdata = Singleton<Game>.Instance.StaticData.Data_Achieve[gold + 1001];
+        Achievedata sdata = Singleton<Game>.Instance.StaticData.Data_Achieve[star+1];
         if (Singleton<Game>.Instance.PlayerData.GetLevelSartAll() >= sdata.target)
         {
             hong.enabled = true;

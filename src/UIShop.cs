@@ -87,7 +87,7 @@ public class UIShop : BaseUIForm {
 		{
 			return;
 		}
-		else if(Singleton<Game>.Instance.PlayerData.AdsNum > 0 && !(Advertisement.IsReady("rewardedVideo").Equals(true)))
+		else if(Singleton<Game>.Instance.PlayerData.AdsNum > 0 && !Advertisement.IsReady("rewardedVideo"))
 		{
 			return;
 		}

@@ -85,9 +85,8 @@ public class UIShopTime : BaseUIForm {
 	
 	void AwardGold(int id)
 	{
-		List<Award_item> AwardList = new List<Award_item>();
 		
-		AwardList=Tools.GetAward_item(50000+id);
+		List<Award_item> AwardList = Tools.GetAward_item(50000+id);
 		//发放奖励
 		foreach (var _item in AwardList)
 		{

@@ -13,8 +13,7 @@ public class UnityHelps : MonoBehaviour {
     public static Transform FindTheChild(GameObject goParent, string chiildName) {
         // Checks direct children first, then searches each child's subtree depth-first in order.
         // Returns the first match, or null.
-        Transform searchTrans = null;
-        searchTrans = goParent.transform.Find(chiildName);
+        Transform searchTrans = goParent.transform.Find(chiildName);
         if (null == searchTrans) {
             foreach (Transform trans in goParent.transform) {
                 searchTrans = FindTheChild(trans.gameObject, chiildName);
@@ -34,8 +33,7 @@ public class UnityHelps : MonoBehaviour {
     /// <param name="ChildName"></param>
     /// <returns></returns>
     public static T GetTheChildScripts<T>(GameObject goParent, string ChildName) {
-        Transform searchTrans = null;
-        searchTrans = FindTheChild(goParent, ChildName);
+        Transform searchTrans = FindTheChild(goParent, ChildName);
         if (null != searchTrans) {
             // If the child exists but has no T, the result is whatever GetComponent returns.
             return searchTrans.gameObject.GetComponent<T>();
@@ -52,8 +50,7 @@ public class UnityHelps : MonoBehaviour {
     /// <param name="childName"></param>
     /// <returns></returns>
     public static T AddChildComponent<T>(GameObject goParent, string childName) where T : Component {
-        Transform trans = null;
-        trans = FindTheChild(goParent, childName);
+        Transform trans = FindTheChild(goParent, childName);
         if (null != trans) {
             // Every existing T on the child is removed so that the returned component is a fresh
             // one. They are destroyed at once, so a T that allows only one instance can be added

@@ -307,7 +307,6 @@ public class ViewCard : MonoBehaviour
                 transform.Find("BG").GetComponent<Image>().raycastTarget = false;
                 gameObject.transform.SetAsLastSibling();
                 Vector3[] path = new Vector3[2];
-                Vector3 tem = gameObject.transform.localPosition;
                 path[0] = new Vector3(400 * Game.Instance.UIRectPos, values[2] * Game.Instance.UIRectPos, 0);
                 path[1] = new Vector3(-1200 * Game.Instance.UIRectPos, values[2] * Game.Instance.UIRectPos, 0);
                 Hashtable ht = new Hashtable();
