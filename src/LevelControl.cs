@@ -1372,19 +1372,19 @@ public class LevelControl : MonoBehaviour
     void SunLockCard()
     {
         level.List_TopSunLock.Clear();
-        foreach (int item in level.List_TopCards)
+        foreach (int sun in level.List_TopCards)
         {
-            if (level.Dic_AreaCards[item].type == 10)
+            if (level.Dic_AreaCards[sun].type == 10)
             {
-                foreach (int item1 in level.List_TopCards)
+                foreach (int near in level.List_TopCards)
                 {
-                    if (level.Dic_AreaCards[item1].type != 10)
+                    if (level.Dic_AreaCards[near].type != 10)
                     {
-                        if ((level.Dic_AreaCards[item].Pos - level.Dic_AreaCards[item1].Pos).magnitude <= Const.int_SunLockArea)
+                        if ((level.Dic_AreaCards[sun].Pos - level.Dic_AreaCards[near].Pos).magnitude <= Const.int_SunLockArea)
                         {
-                            if (!level.List_TopSunLock.Contains(item1))
+                            if (!level.List_TopSunLock.Contains(near))
                             {
-                                level.List_TopSunLock.Add(item1);
+                                level.List_TopSunLock.Add(near);
                             }
                         }
                     }
