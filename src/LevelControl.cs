@@ -1055,8 +1055,7 @@ public class LevelControl : MonoBehaviour
     {
         bool playable = false;
         bool fits = false;
-        bool sunLocked = false;
-        sunLocked = level.List_TopSunLock.Contains(Arealistid);
+        bool sunLocked = level.List_TopSunLock.Contains(Arealistid);
         if (AreaCard.type == 9)
         {
             fits = AreaCard.color == lostCard.color || lostCard.color == 5;
